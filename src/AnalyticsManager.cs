@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no state or behaviour; constructing it does nothing.
+/// </summary>
+public class AnalyticsManager
+{
+
+    public AnalyticsManager()
+    {
+
+    }
+}

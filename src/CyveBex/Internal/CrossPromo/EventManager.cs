@@ -1,0 +1,56 @@
+/*
+ * An instance-level hub whose owner raises init-complete, click, shown and error notifications by
+ * calling the matching method, which passes its argument to every subscriber of that event. Each
+ * raise method does nothing when no handler is attached, so calls before subscription are silently
+ * dropped.
+ */
+using System;
+using CyveBex.Internal.CrossPromo.Models;
+
+namespace CyveBex.Internal.CrossPromo
+{
+  internal class EventManager
+  {
+    public EventManager()
+    {}
+
+    public delegate void        InitEventHandler(string format);
+    public event InitEventHandler initComplete;
+
+    public delegate void       EventHandler(AssetModel asset);
+    public event EventHandler  click;
+    public event EventHandler  shown;
+
+    /// <summary>
+    /// Despite the parameter name, handlers receive the whole Exception object, not just its
+    /// message text.
+    /// </summary>
+    public delegate void        ErrorHandler(Exception message);
+    public event ErrorHandler   error;
+
+    // Events
+    public void InitComplete(string format)
+    {
+      if (initComplete != null)
+        initComplete(format);
+    }
+
+    public void ClickEvent(AssetModel asset)
+    {
+      if (click != null)
+        click(asset);
+    }
+
+    public void ShownEvent(AssetModel asset)
+    {
+      if (shown != null)
+        shown(asset);
+    }
+
+    public void ErrorEvent(Exception message)
+    {
+      if (error != null)
+        error(message);
+    }
+  }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Hides itself when the consent check reports GDPR does not apply. The check runs again each time
+/// the object is enabled.
+/// </summary>
+public class GDPRButton : MonoBehaviour {
+
+
+    void OnEnable()
+    {
+        CyveBex.RequestGdprApplicability(delegate (bool is_applicable)
+        {
+            if (is_applicable == false)
+            {
+                gameObject.SetActive(false);
+            }
+        });
+    }
+}

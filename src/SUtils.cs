@@ -1,0 +1,19 @@
+/*
+ * Converts a DateTime to the total seconds counted from DateTime's zero tick, for storing
+ * timestamps.
+ */
+using UnityEngine;
+
+using System;
+
+#region SUtils
+public static class SUtils
+{
+
+    public static double GetSeconds(DateTime date)
+    {
+        TimeSpan difference = TimeSpan.FromTicks(date.Ticks);
+        return difference.TotalSeconds;
+    }
+}
+#endregion
