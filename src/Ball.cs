@@ -787,7 +787,7 @@ public class Ball : MonoBehaviour {
 		}
 	}
 	
-	public void Destroy (float pause)
+	public void Destroy (float pause = 0f)
 	{
 		_collider.enabled = false;
 		
