@@ -266,7 +266,7 @@ public class GameCore : MonoBehaviour
         gameCamera.PlayerHit();
 
         if (!gameData.DEBUG_godMode)
-            gameData.BoyCurrentLifes++;
+            gameData.BoyCurrentLifes--;
 
         //analytics part
         gameData.UserHitCount++;
@@ -297,7 +297,7 @@ public class GameCore : MonoBehaviour
         ResetPerfect();
         gameCamera.PlayerHit();
 
-        gameData.BoyCurrentLifes++;
+        gameData.BoyCurrentLifes--;
 
         //analytics part
         gameData.UserHitCount++;

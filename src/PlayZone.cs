@@ -128,6 +128,7 @@ public class PlayZone : MonoBehaviour
 
     public void KillTargets()
     {
+        StartCoroutine(KillTargetsCoroutine());
     }
 
     private IEnumerator KillTargetsCoroutine()

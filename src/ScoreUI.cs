@@ -47,7 +47,7 @@ public class ScoreUI : MonoBehaviour
 
     public void DeactivateTab()
     {
-        scoreTab.SetActive(true);
+        scoreTab.SetActive(false);
     }
 
     public void UpdateScore()
