@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 
-namespace CyveBex.Internal.Ads
+namespace CyveBexSdk.Internal.Ads
 {
 	public class BannerBackground : MonoBehaviour
 	{

@@ -10,10 +10,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using CyveBex.Internal.Analytics;
-using CyveBex.Internal.IAP;
+using CyveBexSdk.Internal.Analytics;
+using CyveBexSdk.Internal.IAP;
 
-namespace CyveBex.Internal.Ads {
+namespace CyveBexSdk.Internal.Ads {
     internal static class DalmevanAds {
         private const string TAG = "DalmevanAds";
         /// <summary>

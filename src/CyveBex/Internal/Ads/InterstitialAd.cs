@@ -7,7 +7,7 @@
 using System;
 using UnityEngine;
 
-namespace CyveBex.Internal.Ads
+namespace CyveBexSdk.Internal.Ads
 {
 	public class InterstitialAd
 	{

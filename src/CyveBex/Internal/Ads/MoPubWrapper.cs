@@ -4,7 +4,7 @@
  */
 using System.Collections.Generic;
 
-namespace CyveBex.Internal.Ads {
+namespace CyveBexSdk.Internal.Ads {
     public static class MoPubWrapper {
         private const string TAG = "MoPubWrapper";
         /// <summary>

@@ -8,9 +8,8 @@
  */
 using UnityEngine;
 using System;
-using CyveBex.Internal.Ads.Provider;
 
-namespace CyveBex.Internal.Ads
+namespace CyveBexSdk.Internal.Ads
 {
     public class RewardedVideoAd
     {

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using mixpanel;
-using CyveBex.Internal.Analytics.Trackers;
-using CyveBex.Internal.Analytics.User;
-using CyveBex.Internal.CrossPromo.Models;
+using CyveBexSdk.Internal.Analytics.Trackers;
+using CyveBexSdk.Internal.CrossPromo.Models;
 
-namespace CyveBex.Internal.Analytics
+namespace CyveBexSdk.Internal.Analytics
 {
 	/// <summary>
 	/// Helper static class to track Mixpanel events appropriately.

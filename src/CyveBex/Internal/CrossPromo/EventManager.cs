@@ -5,9 +5,9 @@
  * dropped.
  */
 using System;
-using CyveBex.Internal.CrossPromo.Models;
+using CyveBexSdk.Internal.CrossPromo.Models;
 
-namespace CyveBex.Internal.CrossPromo
+namespace CyveBexSdk.Internal.CrossPromo
 {
   internal class EventManager
   {

@@ -11,10 +11,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CyveBex.Internal.GDPR;
-using CyveBex.Internal.IAP;
+using CyveBexSdk.Internal.GDPR;
+using CyveBexSdk.Internal.IAP;
 
-namespace CyveBex.Internal.Ads.MopubMediation {
+namespace CyveBexSdk.Internal.Ads.MopubMediation {
     /// <summary>
     /// Bound to a single ad unit, and the native banner is created on Show rather than in the
     /// constructor.

@@ -9,9 +9,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using CyveBex.Internal.GDPR;
+using CyveBexSdk.Internal.GDPR;
 
-namespace CyveBex.Internal.Analytics.Trackers
+namespace CyveBexSdk.Internal.Analytics.Trackers
 {
     public static class DalmevanTrackers
     {

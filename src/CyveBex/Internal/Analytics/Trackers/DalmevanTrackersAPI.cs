@@ -6,9 +6,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.Networking;
-using CyveBex.Internal.GDPR;
+using CyveBexSdk.Internal.GDPR;
 
-namespace CyveBex.Internal.Analytics.Trackers
+namespace CyveBexSdk.Internal.Analytics.Trackers
 {
     public static class DalmevanTrackersAPI
     {

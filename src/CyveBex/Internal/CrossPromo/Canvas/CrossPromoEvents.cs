@@ -4,7 +4,7 @@
  */
 using System;
 
-namespace CyveBex.Internal.CrossPromo.Canvas
+namespace CyveBexSdk.Internal.CrossPromo.Canvas
 {
     public static class CrossPromoEvents
     {

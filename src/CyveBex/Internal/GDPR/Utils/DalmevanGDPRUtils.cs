@@ -2,11 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using CyveBex.Internal.Analytics;
-using CyveBex.Internal.GDPR;
-using CyveBex.Internal.XPromo;
+using CyveBexSdk.Internal.Analytics;
+using CyveBexSdk.Internal.GDPR;
 
-namespace CyveBex.Internal.GDPR.Utils {
+namespace CyveBexSdk.Internal.GDPR.Utils {
 	public static class DalmevanGDPRUtils {
 		public enum GDPRType {
 			Dalmevan,
