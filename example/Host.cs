@@ -16,9 +16,6 @@ public static class Host
 {
     const float FrameTime = 1f / 60f;
 
-    /// <summary>Print the sound lines too.</summary>
-    public static bool Verbose { get; set; }
-
     // Each button: the on-screen object that must be visible, and its onClick, as wired in the Unity scene.
     static readonly Dictionary<string, (string button, Action click)> Buttons = new Dictionary<string, (string, Action)>(StringComparer.OrdinalIgnoreCase)
     {
@@ -133,8 +130,6 @@ public static class Host
 
     #region Script
     static int printed;
-    static string soundPrefix;
-    static bool probed;
 
     /// <summary>
     /// Runs a script, one command a line (# comments): wait SECONDS; press X Y, move X Y, release (screen
@@ -227,33 +222,13 @@ public static class Host
 
     static string Stamp() => "[" + Time.realtimeSinceStartup.ToString("0.00", CultureInfo.InvariantCulture).PadLeft(7) + "] ";
 
-    /// <summary>Prints the log lines written since the last call; sound lines only when Verbose.</summary>
+    /// <summary>Prints the log lines written since the last call.</summary>
     public static void Flush()
     {
-        if (!probed) ProbeSoundLine();
         List<string> logs = StandIn.Logs;
         if (printed > logs.Count) printed = 0;
         for (; printed < logs.Count; printed++)
-            if (Verbose || soundPrefix == null || !logs[printed].StartsWith(soundPrefix, StringComparison.Ordinal))
-                Console.WriteLine(Stamp() + logs[printed]);
-    }
-
-    // Learns how the engine logs a played clip (its prefix), by playing a probe clip and taking the line back out.
-    static void ProbeSoundLine()
-    {
-        probed = true;
-        const string probe = "example-probe-clip";
-        bool echo = StandIn.Echo;
-        StandIn.Echo = false;
-        int before = StandIn.Logs.Count;
-        AudioSource.PlayClipAtPoint(new AudioClip { name = probe }, Vector3.zero);
-        for (int i = StandIn.Logs.Count - 1; i >= before; i--)
-        {
-            int at = StandIn.Logs[i].IndexOf(probe, StringComparison.Ordinal);
-            if (at > 0) soundPrefix = StandIn.Logs[i].Substring(0, at);
-            if (at >= 0) StandIn.Logs.RemoveAt(i);
-        }
-        StandIn.Echo = echo;
+            Console.WriteLine(Stamp() + logs[printed]);
     }
     #endregion
 }

@@ -9,11 +9,12 @@ public static class Program
     public static int Main(string[] args)
     {
         bool paced = true;
+        StandIn.LogSounds = false;
         string path = null;
         foreach (string arg in args)
         {
             if (arg == "--unpaced") paced = false;
-            else if (arg == "--verbose") Host.Verbose = true;
+            else if (arg == "--verbose") StandIn.LogSounds = true;
             else if (arg.StartsWith("--", StringComparison.Ordinal))
             {
                 Console.Error.WriteLine("usage: example [--unpaced] [--verbose] [SCRIPT]");

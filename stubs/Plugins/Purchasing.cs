@@ -9,8 +9,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Text.Encodings.Web;
-using System.Text.Json;
 using PluginStandIns;
 
 namespace UnityEngine.Purchasing
@@ -73,8 +71,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; internal set; }
         public bool hasReceipt { get; internal set; }
-        public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
 
         internal Product(ProductDefinition definition)
         {
@@ -89,11 +85,6 @@ namespace UnityEngine.Purchasing
         internal ProductCollection(Product[] all)
         {
             this.all = all;
-        }
-
-        public Product WithID(string id)
-        {
-            return Array.Find(all, p => p.definition.id == id);
         }
     }
 
@@ -262,7 +253,6 @@ namespace UnityEngine.Purchasing
         }
 
         private static readonly Dictionary<string, Ownership> _owned = new Dictionary<string, Ownership>();
-        private static readonly JsonSerializerOptions _json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         public static void MarkOwned(string productId, decimal localizedPrice, string isoCurrencyCode)
         {
@@ -275,38 +265,21 @@ namespace UnityEngine.Purchasing
         }
 
         /// <summary>
-        /// Gives the product its price and, when owned, a receipt in Unity IAP's shape (Store,
-        /// TransactionID, Payload). An unowned product has no price known to this store (0, "").
-        /// Returns whether it is owned.
+        /// Gives the product its price and, when owned, a receipt. An unowned product has no price
+        /// known to this store (0, ""). Returns whether it is owned.
         /// </summary>
         internal static bool ApplyOwnership(Product product)
         {
-            string id = product.definition.id;
             Ownership ownership;
-            if (!_owned.TryGetValue(id, out ownership))
+            if (!_owned.TryGetValue(product.definition.id, out ownership))
             {
                 product.metadata = new ProductMetadata(0m, "");
                 product.hasReceipt = false;
-                product.receipt = null;
-                product.transactionID = null;
                 return false;
             }
 
-            string transactionId = "standin." + id;
-            string payload = JsonSerializer.Serialize(new Dictionary<string, string>
-            {
-                {"json", JsonSerializer.Serialize(new Dictionary<string, string> {{"productId", id}, {"purchaseToken", transactionId}}, _json)},
-                {"signature", ""},
-            }, _json);
             product.metadata = new ProductMetadata(ownership.LocalizedPrice, ownership.IsoCurrencyCode);
             product.hasReceipt = true;
-            product.transactionID = transactionId;
-            product.receipt = JsonSerializer.Serialize(new Dictionary<string, string>
-            {
-                {"Store", "GooglePlay"},
-                {"TransactionID", transactionId},
-                {"Payload", payload},
-            }, _json);
             return true;
         }
     }
