@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 using static MetaHelpers;
+using static PlayHelpers;
 
 public class JobsMetaTests : GameTest
 {
