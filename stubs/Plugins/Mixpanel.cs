@@ -2,12 +2,15 @@
  * Stand-in for the Mixpanel client (mixpanel.Mixpanel, mixpanel.Value): instead of sending events to
  * Mixpanel's servers it writes each call as one "[Mixpanel] ..." line through Debug.Log, e.g.
  * [Mixpanel] Track "Game Played" {Win: true, Score: 12, ...}. Value holds typed properties (string,
- * int, float, bool) in the order they were set. Register keeps super properties, which Track merges
+ * int, float, bool) in the order they were set. Register keeps super properties across launches, as
+ * the real client does on the device (in PlayerPrefs under a key of its own), and Track merges them
  * after the event's own (an event property of the same name wins). StartTimedEvent makes the next
  * Track of that name carry "$duration" in seconds of Time.realtimeSinceStartup. OptOutTracking drops
  * events (written as "[Mixpanel] Dropped ...") until OptInTracking.
  */
 using System.Collections.Generic;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using PluginStandIns;
 
@@ -46,6 +49,47 @@ namespace mixpanel
             return _properties.ContainsKey(key);
         }
 
+        /// <summary>
+        /// The properties as a JSON object of their single values.
+        /// </summary>
+        internal string ToJson()
+        {
+            JsonObject json = new JsonObject();
+            foreach (KeyValuePair<string, Value> property in _properties)
+            {
+                json[property.Key] = JsonValue.Create(property.Value._primitive);
+            }
+
+            return json.ToJsonString();
+        }
+
+        internal static Value FromJson(string json)
+        {
+            Value value = new Value();
+            using (JsonDocument document = JsonDocument.Parse(json))
+            {
+                foreach (JsonProperty property in document.RootElement.EnumerateObject())
+                {
+                    JsonElement element = property.Value;
+                    int number;
+                    if (element.ValueKind == JsonValueKind.String)
+                    {
+                        value[property.Name] = element.GetString();
+                    }
+                    else if (element.ValueKind == JsonValueKind.Number)
+                    {
+                        value[property.Name] = element.TryGetInt32(out number) ? (Value)number : element.GetSingle();
+                    }
+                    else
+                    {
+                        value[property.Name] = element.GetBoolean();
+                    }
+                }
+            }
+
+            return value;
+        }
+
         public static implicit operator Value(string value) { return new Value((object)value); }
         public static implicit operator Value(int value) { return new Value((object)value); }
         public static implicit operator Value(float value) { return new Value((object)value); }
@@ -60,8 +104,9 @@ namespace mixpanel
     public static class Mixpanel
     {
         private const string DurationProperty = "$duration";
+        private const string SuperPropertiesKey = "Mixpanel_SuperProperties";
 
-        private static readonly Value _superProperties = new Value();
+        private static Value _superProperties;
         private static readonly Dictionary<string, float> _timedEventStarts = new Dictionary<string, float>();
         private static bool _optedOut;
 
@@ -70,9 +115,26 @@ namespace mixpanel
             Debug.Log("[Mixpanel] " + message);
         }
 
+        /// <summary>
+        /// Read from PlayerPrefs on first use in a run.
+        /// </summary>
+        private static Value SuperProperties
+        {
+            get
+            {
+                if (_superProperties == null)
+                {
+                    _superProperties = Value.FromJson(PlayerPrefs.GetString(SuperPropertiesKey, "{}"));
+                }
+
+                return _superProperties;
+            }
+        }
+
         public static void Register(string key, Value value)
         {
-            _superProperties[key] = value;
+            SuperProperties[key] = value;
+            PlayerPrefs.SetString(SuperPropertiesKey, SuperProperties.ToJson());
             Log(string.Format("Register {0} {1}", LogFormat.Value(key), value));
         }
 
@@ -101,7 +163,7 @@ namespace mixpanel
                 sent[property.Key] = property.Value;
             }
 
-            foreach (KeyValuePair<string, Value> property in _superProperties.Properties)
+            foreach (KeyValuePair<string, Value> property in SuperProperties.Properties)
             {
                 if (!sent.Has(property.Key))
                 {

@@ -48,11 +48,13 @@ public abstract class GameTest : IDisposable
         method.Invoke(null, null);
     }
 
-    /// <summary>Quits and starts the game again as a new process would, with the same PlayerPrefs file.</summary>
+    /// <summary>Quits and starts the game again as a new process would, with the same PlayerPrefs file and URL rewrites.</summary>
     protected void Relaunch()
     {
+        var rewrites = StandIn.UrlRewrites.ToList();
         StandIn.Reset();
         StandIn.PrefsPath = prefs;
+        foreach (var rewrite in rewrites) StandIn.UrlRewrites[rewrite.Key] = rewrite.Value;
         FreshStatics(typeof(GameCore).Assembly, typeof(mixpanel.Mixpanel).Assembly);
         GameScene.Load();
     }

@@ -1,5 +1,6 @@
-// Tests of the SDK's Mixpanel events (MixpanelWrapper through CyveBex): consent opt-out, custom
-// event properties and the Game Played event.
+// Tests of the SDK's Mixpanel events (MixpanelWrapper through CyveBex): consent opt-out, the launch
+// events after the stored consent, super properties kept from the first launch, custom event
+// properties and the Game Played event.
 using System.Collections.Generic;
 using System.Linq;
 using CyveBexSdk.Internal;
@@ -20,9 +21,34 @@ public class MixpanelWrapperTests : GameTest
         CyveBex.TrackCustomEvent("after_consent", null);
         DalmevanGDPR.SetConsent(true, false);
         CyveBex.TrackCustomEvent("after_opt_out", null);
+        Assert.False(Logged("[Mixpanel] Track \"App Launched"));
         Assert.True(Logged("[Mixpanel] Dropped \"before_consent\""));
         Assert.True(Logged("[Mixpanel] Track \"after_consent\""));
         Assert.True(Logged("[Mixpanel] Dropped \"after_opt_out\""));
+    }
+
+    [Fact]
+    public void StoredOptOutAppliedBeforeTheLaunchEvents()
+    {
+        DalmevanGDPR.SetConsent(true, false);
+        StartSdk();
+        int optOut = StandIn.Logs.FindIndex(l => l == "[Mixpanel] OptOutTracking");
+        int launched = StandIn.Logs.FindIndex(l => l.Contains("\"App Launched"));
+        Assert.InRange(optOut, 0, launched);
+        Assert.True(Logged("[Mixpanel] Dropped \"App Launched\""));
+    }
+
+    [Fact]
+    public void SuperPropertiesRegisteredAtTheFirstLaunchOnly_LaterLaunchesStillCarryThem()
+    {
+        DalmevanGDPR.SetConsent(true, true);
+        StartSdk();
+        string first = StandIn.Logs.Single(l => l.StartsWith("[Mixpanel] Track \"App Launched\""));
+        Relaunch();
+        string second = StandIn.Logs.Single(l => l.StartsWith("[Mixpanel] Track \"App Launched\""));
+        Assert.False(Logged("[Mixpanel] Register"));
+        Assert.Equal(first.Substring(first.IndexOf("AB Test")), second.Substring(second.IndexOf("AB Test")));
+        Assert.Contains("Creation Date: \"", second);
     }
 
     [Fact]

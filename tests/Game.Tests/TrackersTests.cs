@@ -76,15 +76,16 @@ public class TrackersTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void IdfaSentOnlyWithAdsConsent_EventsOfTheRunShareTheSession()
+    public void IdfaSentOnlyWithAdsConsent_StoredConsentAppliedBeforeAppOpen_EventsOfTheRunShareTheSession()
     {
-        new GameObject("sdk").AddComponent<CyveBexBehaviour>(); // app_open is sent at once
         DalmevanGDPR.SetConsent(true, false);
+        Relaunch(); // the answer is read from PlayerPrefs; app_open is sent at once
         Dictionary<string, string> open = Received("app_open");
+        DalmevanGDPR.SetConsent(false, false);
         Wait(6); // the launch interstitial is shown
         Dictionary<string, string> shown = Received("fs_shown");
-        Assert.Equal("no_consent_given", open["idfa"]);
-        Assert.Equal(SystemInfo.deviceUniqueIdentifier, shown["idfa"]);
+        Assert.Equal(SystemInfo.deviceUniqueIdentifier, open["idfa"]);
+        Assert.Equal("no_consent_given", shown["idfa"]);
         Assert.Equal(open["session_id"], shown["session_id"]);
         Assert.True(Guid.TryParse(open["session_id"], out _));
     }

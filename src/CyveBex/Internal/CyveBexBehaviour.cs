@@ -1,6 +1,6 @@
 /*
  * The SDK's MonoBehaviour, placed in the first scene as the SDK's prefab. The first Awake starts
- * the SDK: settings, the analytics launch, the stored consent, the store and the ads. The SDK runs
+ * the SDK: settings, the analytics launch with the stored consent, the store and the ads. The SDK runs
  * its delayed calls and coroutines on it; when none is alive one is created.
  */
 using System;
@@ -8,7 +8,6 @@ using System.Collections;
 using UnityEngine;
 using CyveBexSdk.Internal.Ads;
 using CyveBexSdk.Internal.Analytics;
-using CyveBexSdk.Internal.GDPR;
 using CyveBexSdk.Internal.IAP;
 
 namespace CyveBexSdk.Internal
@@ -55,7 +54,6 @@ namespace CyveBexSdk.Internal
 
             DalmevanSettings settings = DalmevanSettings.Instance;
             DalmevanAnalytics.OnAppLaunched();
-            DalmevanGDPR.ApplyConsent();
             DalmevanIAP.Initialize();
             DalmevanAds.Initialize(settings);
         }

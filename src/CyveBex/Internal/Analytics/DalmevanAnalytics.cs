@@ -1,6 +1,7 @@
 /*
- * The SDK's own analytics: the launch sequence run at SDK start (Mixpanel set up and told about
- * the launch, the tracking endpoint told about the app open), the full-screen and rewarded ad
+ * The SDK's own analytics: the launch sequence run at SDK start (Mixpanel set up, the stored
+ * consent applied, the super properties registered at the first launch, then Mixpanel told about
+ * the launch and the tracking endpoint about the app open), the full-screen and rewarded ad
  * impressions sent to both trackers, and the player's A/B test cohort. The cohort is drawn at
  * random on first use among the settings' cohorts and the control group (""), then kept in
  * PlayerPrefs.
@@ -8,6 +9,7 @@
 using System;
 using UnityEngine;
 using CyveBexSdk.Internal.Analytics.Trackers;
+using CyveBexSdk.Internal.GDPR;
 
 namespace CyveBexSdk.Internal.Analytics
 {
@@ -43,9 +45,10 @@ namespace CyveBexSdk.Internal.Analytics
             DalmevanLog.Log(TAG, "App launch #" + launchCount);
 
             MixpanelWrapper.Initialize(true);
-            MixpanelWrapper.RegisterMixpanelSuperProperties();
+            DalmevanGDPR.ApplyConsent();
             if (firstLaunch)
             {
+                MixpanelWrapper.RegisterMixpanelSuperProperties();
                 MixpanelWrapper.OnFirstAppLaunched();
             }
 
