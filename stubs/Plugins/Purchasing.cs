@@ -242,9 +242,10 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// Test-only switch (no real counterpart): products the player owns in this stand-in store.
+    /// Test-only switch (no real counterpart, internal and visible to the test assembly alone):
+    /// products the player owns in this stand-in store.
     /// </summary>
-    public static class StandInStore
+    internal static class StandInStore
     {
         private class Ownership
         {
@@ -257,11 +258,6 @@ namespace UnityEngine.Purchasing
         public static void MarkOwned(string productId, decimal localizedPrice, string isoCurrencyCode)
         {
             _owned[productId] = new Ownership { LocalizedPrice = localizedPrice, IsoCurrencyCode = isoCurrencyCode };
-        }
-
-        public static void Clear()
-        {
-            _owned.Clear();
         }
 
         /// <summary>

@@ -101,50 +101,41 @@ public class DalmevanAdsTests : GameTest
     [Fact]
     public void RestoredNoAdsMakesPremium_InterstitialsSkippedBannerRemoved_RewardedVideoKept()
     {
-        try
-        {
-            StartSdk();
-            CyveBex.ShowBanner();
-            Wait(7);
-            StandInStore.MarkOwned("consumable_id_1", 0.99m, "USD");
-            CyveBex.RestorePurchases();
-            Wait(0.1f);
-            Assert.False(CyveBex.IsPremium()); // only a no-ads product makes premium
+        StartSdk();
+        CyveBex.ShowBanner();
+        Wait(7);
+        StandInStore.MarkOwned("consumable_id_1", 0.99m, "USD");
+        CyveBex.RestorePurchases();
+        Wait(0.1f);
+        Assert.False(CyveBex.IsPremium()); // only a no-ads product makes premium
 
-            StandInStore.MarkOwned("no_ads_1", 2.99m, "USD");
-            CyveBex.RestorePurchases();
-            Wait(0.1f);
-            Assert.True(CyveBex.IsPremium());
-            Assert.True(Logged("[MoPub] DestroyBanner \"YOUR_BANNER_AD_UNIT_ID\""));
-            bool done = false;
-            CyveBex.ShowInterstitial(() => done = true, true);
-            Assert.True(done);
-            Assert.Equal(0, Count(Regular));
-            Assert.True(CyveBex.IsRewardedVideoAvailable());
-            Assert.False(Logged("\"Purchased\"")); // a restore is not a new purchase
-        }
-        finally
-        {
-            StandInStore.Clear(); // the stand-in store's ownership outlives the test
-        }
+        StandInStore.MarkOwned("no_ads_1", 2.99m, "USD");
+        CyveBex.RestorePurchases();
+        Wait(0.1f);
+        Assert.True(CyveBex.IsPremium());
+        Assert.True(Logged("[MoPub] DestroyBanner \"YOUR_BANNER_AD_UNIT_ID\""));
+        bool done = false;
+        CyveBex.ShowInterstitial(() => done = true, true);
+        Assert.True(done);
+        Assert.Equal(0, Count(Regular));
+        Assert.True(CyveBex.IsRewardedVideoAvailable());
+        Assert.False(Logged("\"Purchased\"")); // a restore is not a new purchase
     }
 
     [Fact]
-    public void OwnedNoAdsAtLaunch_NoBannerNoLaunchInterstitial()
+    public void OwnedNoAdsAtLaunch_NoBannerNoLaunchInterstitial_PremiumEndsWhenTheStoreNoLongerHasIt()
     {
-        try
-        {
-            StandInStore.MarkOwned("no_ads_1", 2.99m, "USD");
-            StartSdk();
-            CyveBex.ShowBanner();
-            Wait(9);
-            Assert.True(CyveBex.IsPremium());
-            Assert.DoesNotContain(StandIn.Logs, l => l.StartsWith("[MoPub]") && (l.Contains("Banner") || l.Contains("Interstitial")));
-            Assert.True(CyveBex.IsRewardedVideoAvailable());
-        }
-        finally
-        {
-            StandInStore.Clear();
-        }
+        StandInStore.MarkOwned("no_ads_1", 2.99m, "USD");
+        StartSdk();
+        CyveBex.ShowBanner();
+        Wait(9);
+        Assert.True(CyveBex.IsPremium());
+        Assert.DoesNotContain(StandIn.Logs, l => l.StartsWith("[MoPub]") && (l.Contains("Banner") || l.Contains("Interstitial")));
+        Assert.True(CyveBex.IsRewardedVideoAvailable());
+
+        Relaunch(); // refunded: the new run's store owns nothing
+        Wait(9);
+        Assert.False(CyveBex.IsPremium());
+        Assert.True(Logged("[MoPub] ShowInterstitialAd"));
     }
 }

@@ -128,8 +128,9 @@ public class JobsMetaTests : GameTest
         Assert.DoesNotContain("NoAdsButton", Host.Screen());
 
         Relaunch();
+        StandInStore.MarkOwned(TalritixAppConfig.IAP_NON_CONSUMABLES[0], 2.99m, "USD");  // the store still has it
         Wait(6);  // past the moment the launch interstitial shows
-        Assert.DoesNotContain("NoAdsButton", Host.Screen());
+        Assert.True(CyveBex.IsPremium());
         Assert.False(Logged("[MoPub] ShowInterstitialAd"));
         Assert.False(Logged("[MoPub] ShowBanner"));
     }

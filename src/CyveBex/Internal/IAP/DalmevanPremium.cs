@@ -1,8 +1,8 @@
 /*
- * Premium (no ads) status: set once the store reports a no-ads product owned, then kept in
- * PlayerPrefs. Becoming premium removes the banner and the interstitials.
+ * Premium (no ads) status: true once the store reports, in this run, a no-ads product owned; nothing
+ * is stored, so each launch goes by what the store reports. Becoming premium removes the banner and
+ * the interstitials.
  */
-using UnityEngine;
 using CyveBexSdk.Internal.Ads;
 
 namespace CyveBexSdk.Internal.IAP
@@ -10,11 +10,11 @@ namespace CyveBexSdk.Internal.IAP
     public static class DalmevanPremium
     {
         private const string TAG = "DalmevanPremium";
-        private const string PrefsPremium = "CyveBex_Premium";
+        private static bool _isPremium;
 
         public static bool IsPremium()
         {
-            return PlayerPrefs.GetInt(PrefsPremium, 0) == 1;
+            return _isPremium;
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace CyveBexSdk.Internal.IAP
                 return;
             }
 
-            PlayerPrefs.SetInt(PrefsPremium, 1);
+            _isPremium = true;
             DalmevanLog.Log(TAG, "User is premium now (" + productId + "), disabling banner and interstitials");
             DalmevanAds.DisableBannerAndInterstitial();
         }
