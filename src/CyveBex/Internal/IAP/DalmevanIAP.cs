@@ -15,7 +15,6 @@ namespace CyveBexSdk.Internal.IAP
     {
         private const string TAG = "DalmevanIAP";
 
-        private static StoreListener _listener;
         private static IStoreController _controller;
         private static IExtensionProvider _extensions;
         /// <summary>
@@ -26,19 +25,12 @@ namespace CyveBexSdk.Internal.IAP
 
         public static void Initialize()
         {
-            if (_listener != null)
-            {
-                DalmevanLog.Log(TAG, "Store already initializing");
-                return;
-            }
-
             ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
             AddProducts(builder, TalritixAppConfig.IAP_CONSUMABLES, ProductType.Consumable);
             AddProducts(builder, TalritixAppConfig.IAP_NON_CONSUMABLES, ProductType.NonConsumable);
 
             DalmevanLog.Log(TAG, "Initializing store");
-            _listener = new StoreListener();
-            UnityPurchasing.Initialize(_listener, builder);
+            UnityPurchasing.Initialize(new StoreListener(), builder);
         }
 
         private static void AddProducts(ConfigurationBuilder builder, List<string> productIds, ProductType type)
