@@ -2,7 +2,7 @@
  * Stand-in for the GameAnalytics SDK (GameAnalyticsSDK.GameAnalytics, GAResourceFlowType,
  * GAErrorSeverity): instead of sending to GameAnalytics it writes Initialize and each design,
  * resource and error event as one "[GameAnalytics] ..." line through Debug.Log, e.g.
- * [GameAnalytics] NewResourceEvent Source "coins" 10 "reward" "daily".
+ * [GameAnalytics] NewDesignEvent "onboarding_started".
  */
 using UnityEngine;
 using PluginStandIns;
@@ -11,8 +11,6 @@ namespace GameAnalyticsSDK
 {
     public enum GAResourceFlowType
     {
-        Source,
-        Sink,
     }
 
     public enum GAErrorSeverity

@@ -8,19 +8,18 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float scaledTime, unscaledTimeValue, frameDelta, frameUnscaledDelta, fixedTimeValue;
+        internal static float scaledTime, unscaledTimeValue, frameDelta, fixedTimeValue;
         internal static bool inFixedStep;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float time => inFixedStep ? fixedTimeValue : scaledTime;
-        public static float unscaledDeltaTime => frameUnscaledDelta;
         public static float realtimeSinceStartup => unscaledTimeValue;
         internal static int frameCount;
 
         internal static void Reset()
         {
-            scaledTime = unscaledTimeValue = frameDelta = frameUnscaledDelta = fixedTimeValue = 0;
+            scaledTime = unscaledTimeValue = frameDelta = fixedTimeValue = 0;
             inFixedStep = false; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0;
         }
     }
@@ -168,7 +167,6 @@ namespace UnityEngine
         internal static void Frame(float dt)
         {
             Time.frameCount++;
-            Time.frameUnscaledDelta = dt;
             Time.unscaledTimeValue += dt;
             Time.frameDelta = dt * Time.timeScale;
             Time.scaledTime += Time.frameDelta;

@@ -7,13 +7,6 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler
-    {
-        internal UnityWebRequest owner;
-        string body;
-        public string text { get { owner?.Poll(); return body; } internal set => body = value; }
-    }
-
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
         internal UnityWebRequest request;
@@ -22,23 +15,18 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
         static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         readonly string url;
-        Task<(long code, string body, string error, string reason)> task;
+        Task<Result> task;
         bool finished;
-        long code;
-        string err;
         Result outcome = Result.InProgress;
 
-        UnityWebRequest(string url) { this.url = url; downloadHandler = new DownloadHandler { owner = this }; }
+        UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri);
         public void SetRequestHeader(string name, string value) => headers[name] = value;
-        public DownloadHandler downloadHandler { get; }
-        public long responseCode { get { Poll(); return code; } }
-        public string error { get { Poll(); return err; } }
         public Result result { get { Poll(); return outcome; } }
 
         internal static string Rewrite(string address)
@@ -51,23 +39,22 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (task != null) throw new InvalidOperationException("UnityWebRequest has already been sent; it cannot be sent again.");
-            task = StandIn.InternetReachable ? Send(Rewrite(url)) : Task.FromResult((0L, (string)null, "Cannot resolve destination host", (string)null));
+            task = StandIn.InternetReachable ? Send(Rewrite(url)) : Task.FromResult(Result.ConnectionError);
             return new UnityWebRequestAsyncOperation { request = this };
         }
 
-        async Task<(long, string, string, string)> Send(string address)
+        async Task<Result> Send(string address)
         {
             try
             {
                 using var message = new HttpRequestMessage(HttpMethod.Get, address);
                 foreach (var h in headers) message.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 using HttpResponseMessage response = await Client.SendAsync(message).ConfigureAwait(false);
-                string body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                return ((long)response.StatusCode, body, null, response.ReasonPhrase);
+                return (int)response.StatusCode >= 400 ? Result.ProtocolError : Result.Success;
             }
             catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is UriFormatException || e is InvalidOperationException)
             {
-                return (0L, null, e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host", null);
+                return Result.ConnectionError;
             }
         }
 
@@ -77,12 +64,7 @@ namespace UnityEngine.Networking
             if (finished) return true;
             if (task == null || !task.IsCompleted) return false;
             finished = true;
-            var (status, body, failure, reason) = task.Result;
-            code = status;
-            downloadHandler.text = body;
-            if (failure != null) { err = failure; outcome = Result.ConnectionError; }
-            else if (status >= 400) { err = "HTTP/1.1 " + status + " " + reason; outcome = Result.ProtocolError; }
-            else outcome = Result.Success;
+            outcome = task.Result;
             return true;
         }
     }

@@ -24,7 +24,6 @@ namespace UnityEngine
         public HideFlags hideFlags { get; set; }
 
         internal static bool Alive(Object o) => (object)o != null && !o.destroyed;
-        public static implicit operator bool(Object o) => Alive(o);
         // A destroyed object equals null, but two different destroyed objects are not equal.
         public static bool operator ==(Object a, Object b)
         {
@@ -86,7 +85,6 @@ namespace UnityEngine
         internal void MakeLive() { live = true; Live.Add(this); }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public string tag { get => objTag; set => objTag = value ?? "Untagged"; }
         public int layer { get; set; }
         public bool activeSelf => active;
@@ -147,7 +145,6 @@ namespace UnityEngine
         public GameObject gameObject { get => gameObjectRef; internal set => gameObjectRef = value; }
         public Transform transform => gameObjectRef.transform;
         public override string name { get => gameObjectRef != null ? gameObjectRef.name : base.name; set { if (gameObjectRef != null) gameObjectRef.name = value; else base.name = value; } }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();

@@ -9,9 +9,9 @@ namespace UnityEngine
     public enum RigidbodyConstraints
     {
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotation = 112, FreezeAll = 126
     }
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     public class Rigidbody : Component
     {
@@ -21,7 +21,6 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
 
         public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
         // The inertia is taken as the mass.
@@ -32,9 +31,7 @@ namespace UnityEngine
             Vector3 dw = mode switch
             {
                 ForceMode.Force => torque * (Time.fixedDeltaTime / m),
-                ForceMode.Acceleration => torque * Time.fixedDeltaTime,
-                ForceMode.Impulse => torque / m,
-                _ => torque,
+                _ => torque / m,
             };
             angularVelocity += dw;
         }
@@ -80,12 +77,12 @@ namespace UnityEngine
         internal override void Registered() => Physics.Colliders.Add(this);
         internal virtual (Vector3 min, Vector3 max) WorldBox() => (transform.position, transform.position);
 
-        protected (Vector3, Vector3) BoxOf(Vector3 center, Vector3 half)
+        protected (Vector3, Vector3) BoxOf(Vector3 half)
         {
             Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
             for (int i = 0; i < 8; i++)
             {
-                Vector3 corner = center + new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z);
+                Vector3 corner = new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z);
                 Vector3 w = transform.TransformPoint(corner);
                 min = Vector3.Min(min, w); max = Vector3.Max(max, w);
             }
@@ -95,16 +92,14 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        internal override (Vector3 min, Vector3 max) WorldBox() => BoxOf(center, size * 0.5f);
+        internal override (Vector3 min, Vector3 max) WorldBox() => BoxOf(size * 0.5f);
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
-        internal override (Vector3 min, Vector3 max) WorldBox() => BoxOf(center, Vector3.one * radius);
+        internal override (Vector3 min, Vector3 max) WorldBox() => BoxOf(Vector3.one * radius);
     }
 
     public class Collision
@@ -132,7 +127,6 @@ namespace UnityEngine
         static readonly bool[,] Ignored = new bool[32, 32];
 
 
-        public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { Ignored[layer1, layer2] = ignore; Ignored[layer2, layer1] = ignore; }
 
         internal static void Reset()
