@@ -1,5 +1,5 @@
-// Tests of the SDK's retry backoff (ExponentialBackoff): delay, doubling up to the cap, a single
-// pending run, and Reset.
+// Tests of the SDK's retry backoff (ExponentialBackoff), run on the SDK's object as the scene has it:
+// delay, doubling up to the cap, a single pending run, and Reset.
 using System.Collections.Generic;
 using CyveBexSdk.Internal;
 using UnityEngine;
@@ -7,6 +7,8 @@ using Xunit;
 
 public class ExponentialBackoffTests : GameTest
 {
+    public ExponentialBackoffTests() => new GameObject("sdk").AddComponent<CyveBexBehaviour>();
+
     [Fact]
     public void RunsAfterTheDelay_WhichDoublesUpToTheCap()
     {

@@ -1,7 +1,7 @@
 /*
  * The SDK's MonoBehaviour, placed in the first scene as the SDK's prefab. The first Awake starts
  * the SDK: settings, the analytics launch with the stored consent, the store and the ads. The SDK runs
- * its delayed calls and coroutines on it; when none is alive one is created.
+ * its delayed calls and coroutines on it.
  */
 using System;
 using System.Collections;
@@ -62,15 +62,7 @@ namespace CyveBexSdk.Internal
 
         private static CyveBexBehaviour Instance
         {
-            get
-            {
-                if (_instance == null)
-                {
-                    new GameObject(TAG).AddComponent<CyveBexBehaviour>();
-                }
-
-                return _instance;
-            }
+            get { return _instance; }
         }
 
         public static void InvokeAfter(Action action, float seconds)

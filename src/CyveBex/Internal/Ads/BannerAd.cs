@@ -2,8 +2,7 @@
  * Base for one banner ad unit: subclasses override Show, Hide, Destroy and RegisterEvents, then
  * report SDK events through the protected callbacks. A banner counts as shown once it is both
  * requested (Show) and loaded, whichever comes last; that raises OnAdShown with the banner height
- * and the static OnBannerShowing once per showing. Hide and Destroy of a showing banner raise
- * OnBannerHiding.
+ * and the static OnBannerShowing. Hide and Destroy of a showing banner raise OnBannerHiding.
  */
 using System;
 
@@ -24,11 +23,6 @@ namespace CyveBexSdk.Internal.Ads
 		private string _mediation;
 		private bool _loaded;
 		private float _height;
-		/// <summary>
-		/// True once the current showing was announced, so a reload while showing does not raise
-		/// the events again.
-		/// </summary>
-		private bool _shownRaised;
 
 		public BannerAd(string mediation, string adUnit)
 		{
@@ -106,17 +100,12 @@ namespace CyveBexSdk.Internal.Ads
 				return;
 
 			_isShowing = false;
-			_shownRaised = false;
 			if (OnBannerHiding != null)
 				OnBannerHiding();
 		}
 
 		private void RaiseShown()
 		{
-			if (_shownRaised)
-				return;
-
-			_shownRaised = true;
 			if (OnAdShown != null)
 				OnAdShown(_height);
 			if (OnBannerShowing != null)

@@ -19,14 +19,13 @@ namespace CyveBexSdk.Internal.GDPR
         private Action _onClosed;
 
         /// <summary>
-        /// A second request while open keeps the open view and adds its callback.
+        /// A second request while open keeps the open view.
         /// </summary>
         internal static void Show(Action onClosed)
         {
             if (_current != null)
             {
                 DalmevanLog.Log(TAG, "Consent settings are already open");
-                _current._onClosed += onClosed;
                 return;
             }
 

@@ -28,7 +28,7 @@ namespace CyveBexSdk.Internal.GDPR
             "AT", "BE", "BG", "HR", "CY", "CZ", "DK", "EE", "FI", "FR", "DE", "GR", "HU", "IE",
             "IT", "LV", "LT", "LU", "MT", "NL", "PL", "PT", "RO", "SK", "SI", "ES", "SE",
             "IS", "LI", "NO",
-            "GB", "UK"
+            "GB"
         };
 
         #region Consent
