@@ -50,13 +50,12 @@ public class TrackersTests : GameTest, IDisposable
         Dispose();
     }
 
-    /// <summary>Runs frames until the server got the event (at most 8 s real time); its parameters.</summary>
+    /// <summary>Waits until the server got the event (at most 8 s real time), game time standing still; its parameters.</summary>
     Dictionary<string, string> Received(string eventName)
     {
         var clock = Stopwatch.StartNew();
         while (clock.Elapsed < TimeSpan.FromSeconds(8))
         {
-            StandIn.Frame();
             string query = queries.FirstOrDefault(q => q.Contains("event_name=" + eventName + "&"));
             if (query != null)
                 return query.TrimStart('?').Split('&').Select(p => p.Split('=')).ToDictionary(p => p[0], p => p[1]);
