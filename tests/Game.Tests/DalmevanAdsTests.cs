@@ -1,8 +1,10 @@
 // Tests of the SDK's ad rules (DalmevanAds with the MoPub adapter) driven as the game does: the SDK
 // started by a live CyveBexBehaviour, then the static CyveBex calls; results seen through the
-// callbacks and the MoPub stand-in's log lines.
+// callbacks and the MoPub stand-in's log lines (an ad's expiry, which the stand-in never sends, is
+// raised on its event).
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using CyveBexSdk.Internal;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -34,8 +36,9 @@ public class DalmevanAdsTests : GameTest
     }
 
     [Fact]
-    public void BannerAskedBeforeAdsInitShowsOnceReady()
+    public void BannerAskedBeforeAdsInitShowsOnceReady_AfterAnUpdateFromABuildWithTwoAdapters()
     {
+        PlayerPrefs.SetInt("DalmevanAds_MediationType", 1); // the second of two adapters; this build has one
         StartSdk();
         CyveBex.ShowBanner();
         Assert.Equal(0, Count("[MoPub] CreateBanner"));
@@ -52,6 +55,24 @@ public class DalmevanAdsTests : GameTest
         Wait(2);
         Assert.Equal(1, Count("[MoPub] ShowInterstitialAd \"YOUR_INTERSTITIAL_AT_LAUNCH_AD_UNIT_ID\""));
         Assert.True(Logged("[MoPub] RequestInterstitialAd \"YOUR_INTERSTITIAL_AD_UNIT_ID\""));
+    }
+
+    [Fact]
+    public void ExpiredInterstitialIsNotShown_TheNextOneIsOnceLoaded()
+    {
+        StartSdk();
+        Wait(7); // past the launch interstitial; the regular one has loaded
+        var expired = (System.Action<string>)typeof(MoPubManager)
+            .GetField("OnInterstitialExpiredEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        expired("YOUR_INTERSTITIAL_AD_UNIT_ID");
+        bool done = false;
+        CyveBex.ShowInterstitial(() => done = true, true);
+        Assert.True(done);
+        Assert.Equal(0, Count(Regular));
+
+        Wait(1);
+        CyveBex.ShowInterstitial(null, true);
+        Assert.Equal(1, Count(Regular));
     }
 
     [Fact]
@@ -109,6 +130,9 @@ public class DalmevanAdsTests : GameTest
         Wait(0.1f);
         Assert.False(CyveBex.IsPremium()); // only a no-ads product makes premium
 
+        CyveBex.ShowInterstitial(null, true);
+        Wait(0.1f); // dismissed: the next one would be asked for in 0.5 s
+        int asked = Count("[MoPub] RequestInterstitialAd \"YOUR_INTERSTITIAL_AD_UNIT_ID\"");
         StandInStore.MarkOwned("no_ads_1", 2.99m, "USD");
         CyveBex.RestorePurchases();
         Wait(0.1f);
@@ -117,8 +141,10 @@ public class DalmevanAdsTests : GameTest
         bool done = false;
         CyveBex.ShowInterstitial(() => done = true, true);
         Assert.True(done);
-        Assert.Equal(0, Count(Regular));
+        Assert.Equal(1, Count(Regular)); // the one shown before
         Assert.True(CyveBex.IsRewardedVideoAvailable());
+        Wait(1);
+        Assert.Equal(asked, Count("[MoPub] RequestInterstitialAd \"YOUR_INTERSTITIAL_AD_UNIT_ID\"")); // the removed ad asks for none
         Assert.False(Logged("\"Purchased\"")); // a restore is not a new purchase
     }
 

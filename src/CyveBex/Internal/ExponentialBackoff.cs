@@ -1,7 +1,7 @@
 /*
  * Retries an action with a growing delay: each Start runs it once after the current delay, which
- * then doubles up to a cap. Only one run is pending at a time, and Reset goes back to the first
- * delay (after a success).
+ * then doubles up to a cap. Only one run is pending at a time, Reset goes back to the first
+ * delay (after a success), and Stop cancels the pending run and every later one (the owner is gone).
  */
 using System;
 
@@ -23,6 +23,7 @@ namespace CyveBexSdk.Internal
             private readonly string _tag;
             private float _delay = FirstDelay;
             private bool _pending;
+            private bool _stopped;
 
             public ExpBackoff(Action action, string tag)
             {
@@ -49,10 +50,15 @@ namespace CyveBexSdk.Internal
                 _delay = FirstDelay;
             }
 
+            public void Stop()
+            {
+                _stopped = true;
+            }
+
             private void Run()
             {
                 _pending = false;
-                _action();
+                if (!_stopped) _action();
             }
         }
     }

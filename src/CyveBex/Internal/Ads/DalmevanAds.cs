@@ -88,8 +88,9 @@ namespace CyveBexSdk.Internal.Ads {
                     // whenever it is missing.
                     int index = UnityEngine.PlayerPrefs.GetInt( kMediationType, 0 );
                     // Activator.CreateInstance requires the chosen adapter type to have a public
-                    // parameterless constructor.
-                    _mediationAdapter = ( IMediationAdapter ) Activator.CreateInstance( mediationTypes[ index ] );
+                    // parameterless constructor. An index past the list (a draw of exactly 1, or
+                    // a build with fewer adapters than the one that stored it) wraps around.
+                    _mediationAdapter = ( IMediationAdapter ) Activator.CreateInstance( mediationTypes[ index % mediationTypes.Count ] );
                 }
 
                 return _mediationAdapter;

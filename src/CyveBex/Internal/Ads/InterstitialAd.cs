@@ -1,8 +1,9 @@
 /*
  * Base for one full-screen ad unit: subclasses override Fetch, Show and RegisterEvents, then call
  * the protected callbacks, which update the loaded flag and raise the public actions. A load
- * resets the retry backoff, and a failure or expiry restarts it when autofetch is on. A close
- * marks the ad unloaded, fires OnComplete once and refetches unless fetchOnce is set.
+ * resets the retry backoff, and a failure or expiry restarts it when autofetch is on. An expiry
+ * marks the ad unloaded; a close does too, fires OnComplete once and refetches unless fetchOnce is
+ * set. Destroy stops the backoff.
  */
 using System;
 using UnityEngine;
@@ -72,11 +73,13 @@ namespace CyveBexSdk.Internal.Ads
 		{
 			_loaded = false;
 
-			if(OnComplete != null)
-				OnComplete();
 			// Clearing OnComplete means each handler fires for only one showing, so callers must
-			// set it again before the next Show.
+			// set it again before the next Show; it is cleared before the call, so a handler that
+			// sets it again from inside the call keeps it.
+			Action onComplete = OnComplete;
 			OnComplete = null;
+			if(onComplete != null)
+				onComplete();
 			
 			if (!_fetchOnce)
 			{
@@ -88,6 +91,7 @@ namespace CyveBexSdk.Internal.Ads
 		{
 			DebugLog("Destroy");
 
+			_backoff.Stop();
 			UnregisterEvents();
 		}
 
@@ -135,6 +139,7 @@ namespace CyveBexSdk.Internal.Ads
 		{
 			DebugLog("OnAdExpiredCallback");
 			
+			_loaded = false;
 			AutoFetch();
 		}
 

@@ -1,7 +1,7 @@
 /*
  * Holds the state of one rewarded video ad unit. Subclasses do the actual mediation work by
  * overriding Fetch, Show and RegisterEvents, then report SDK events through the protected
- * callbacks. The loaded flag becomes true only in the load callback, and fetch, show and
+ * callbacks. The loaded flag becomes true only in the load callback, and fetch, show, expiry and
  * completion all clear it. Completion invokes OnComplete once, clears it and starts a new fetch. A
  * load failure starts a new fetch through the backoff helper, which is built around Fetch, and a
  * successful load resets that helper.
@@ -94,11 +94,13 @@ namespace CyveBexSdk.Internal.Ads
         }
 
         /// <summary>
-        /// Destroy drops every subscriber through UnregisterEvents, which subclasses may extend.
+        /// Destroy stops the backoff and drops every subscriber through UnregisterEvents, which
+        /// subclasses may extend.
         /// </summary>
         public void Destroy()
         {
             DebugLog("Destroy");
+            _backoff.Stop();
             UnregisterEvents();
         }
 
@@ -159,6 +161,7 @@ namespace CyveBexSdk.Internal.Ads
         {
             DebugLog("OnAdExpiredCallback");
 
+            _loaded = false;
             AutoFetch();
         }
 
