@@ -1,6 +1,6 @@
 // Tests of the SDK's Mixpanel events (MixpanelWrapper through CyveBex): consent opt-out, the launch
 // events after the stored consent, super properties kept from the first launch, custom event
-// properties and the Game Played event.
+// properties (an event tracked before the SDK starts is queued) and the Game Played event.
 using System.Collections.Generic;
 using System.Linq;
 using CyveBexSdk.Internal;
@@ -52,10 +52,12 @@ public class MixpanelWrapperTests : GameTest
     }
 
     [Fact]
-    public void CustomEventKeepsIntStringFloatBoolProperties_SkipsOthers()
+    public void CustomEventKeepsIntStringFloatBoolProperties_SkipsOthers_OneTrackedBeforeTheSdkStartsIsSentOnce()
     {
         DalmevanGDPR.SetConsent(true, true);
+        CyveBex.TrackCustomEvent("before_start", null);
         StartSdk();
+        Assert.Single(StandIn.Logs, l => l.StartsWith("[Mixpanel] Track \"before_start\""));
         CyveBex.TrackCustomEvent("round_end", new Dictionary<string, object>
         {
             { "level", 3 }, { "reason", "bomb" }, { "time_played", 1.5f }, { "win", true }, { "ratio", 0.5d }

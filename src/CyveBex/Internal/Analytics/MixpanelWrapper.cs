@@ -32,7 +32,8 @@ namespace CyveBexSdk.Internal.Analytics
 
 		private static Queue<MixpanelEvent> _queuedEvents = new Queue<MixpanelEvent>();
 		private static bool _isInitialized;
-		private static bool _isEnabled;
+		// Enabled until Initialize(false), so events tracked before Initialize are queued.
+		private static bool _isEnabled = true;
 		
 		/// <summary>
 		/// Ensures events are queued in appropriately & all data is registered for tracking. Events pushed to queue will be fired ASAP

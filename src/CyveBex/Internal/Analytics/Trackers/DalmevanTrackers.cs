@@ -23,7 +23,11 @@ namespace CyveBexSdk.Internal.Analytics.Trackers
         /// </summary>
         private static bool _consent;
 
+#if UNITY_IOS
+        private const string os = "ios";
+#else
         private const string os = "android";
+#endif
 
         /// <summary>
         /// A new GUID is made on each TrackAppOpen, so the events between two app opens share one

@@ -47,7 +47,7 @@ namespace CyveBexSdk.Internal.Analytics.Trackers
 
         /// <summary>
         /// An empty or null event_name throws. Entries with an empty key are skipped, and values
-        /// are inserted exactly as given, in the dictionary's enumeration order.
+        /// are URL-escaped (null as empty), in the dictionary's enumeration order.
         /// </summary>
         public override string ToString()
         {
@@ -61,7 +61,7 @@ namespace CyveBexSdk.Internal.Analytics.Trackers
             foreach(KeyValuePair<string, string> item in parameters)
             {
                 if (!String.IsNullOrEmpty(item.Key))
-                    params_string += string.Format("&{0}={1}", item.Key, item.Value);
+                    params_string += string.Format("&{0}={1}", item.Key, Uri.EscapeDataString(item.Value ?? string.Empty));
             }
             return params_string;
         }

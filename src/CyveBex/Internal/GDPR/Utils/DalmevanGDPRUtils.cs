@@ -88,7 +88,6 @@ namespace CyveBexSdk.Internal.GDPR.Utils {
 			new Info() { Name = "Vungle", 				PrivacyPolicyUrl = "https://vungle.com/privacy/" },
 			new Info() { Name = "DalmevanAds", 			PrivacyPolicyUrl = "https://ads.publisher.example/#/privacy-policy" },
 			new Info() { Name = "Firebase", 			PrivacyPolicyUrl = "https://firebase.google.com/support/privacy" },
-			new Info() { Name = "Criteo", 				PrivacyPolicyUrl = "https://www.criteo.com/privacy/" },
 		};
 
 		public static string[] GetSdksNames() {
