@@ -217,7 +217,7 @@ public class AudioManager : MonoBehaviour
 
     /// <summary>
     /// Runs until stopped, one step every footstepPause seconds: with 0.4 that is 2.5 steps a
-    /// second. Both halves play footstep1.
+    /// second. The steps alternate between footstep1 and footstep2.
     /// </summary>
     IEnumerator FootstepCoroutine()
     {
@@ -225,7 +225,7 @@ public class AudioManager : MonoBehaviour
         {
             AudioSource.PlayClipAtPoint(footstep1, audioListinerTransfrom.position, 0.3f);
             yield return new WaitForSeconds(footstepPause);
-            AudioSource.PlayClipAtPoint(footstep1, audioListinerTransfrom.position, 0.3f);
+            AudioSource.PlayClipAtPoint(footstep2, audioListinerTransfrom.position, 0.3f);
             yield return new WaitForSeconds(footstepPause);
         }
     }

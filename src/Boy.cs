@@ -245,13 +245,13 @@ public class Boy : MonoBehaviour
 
     public void DestroyClones()
     {
-        // Unlike DestroyClone and SuperClonesIsOver, this destroys the Boy's own object rather
-        // than the clone's parent root.
+        // Like DestroyClone and SuperClonesIsOver, this destroys the clone's parent root, so no
+        // part of the clone stays in the scene.
         if (clones.Count > 0)
         {
             for (int i = 0; i < clones.Count; i++)
             {
-                Destroy(clones[i].gameObject);
+                Destroy(clones[i].transform.parent.gameObject);
             }
 
             clones.Clear();
@@ -616,7 +616,8 @@ public class Boy : MonoBehaviour
 
     public void ResetMovement()
     {
-        // The previous reset coroutine is not stopped, so overlapping calls can run side by side.
+        // A reset still running is stopped first, so two never write the rotation at once.
+        if (resetRotationCoroutine != null) StopCoroutine(resetRotationCoroutine);
         resetRotationCoroutine = StartCoroutine(ResetRotationCoroutine());
         _rigidbody.velocity = Vector3.zero;
     }
@@ -624,13 +625,12 @@ public class Boy : MonoBehaviour
     private IEnumerator ResetRotationCoroutine()
     {
         float t = 0f;
-        Vector3 startRotation = _transform.rotation.eulerAngles;
+        Quaternion startRotation = _transform.rotation;
         do
         {
             t += Time.deltaTime;
-            // Euler angles are lerped component by component, so a yaw of 350 swings back through
-            // 180 instead of taking the short way to 0.
-            _transform.rotation = Quaternion.Euler(Vector3.Lerp(startRotation, Vector3.zero, t / resetRotaionTimer));
+            // The rotations are blended as quaternions, so a yaw of 350 takes the short way to 0.
+            _transform.rotation = Quaternion.Lerp(startRotation, Quaternion.identity, t / resetRotaionTimer);
             yield return 0;
         } while (t < resetRotaionTimer);
 

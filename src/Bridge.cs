@@ -81,14 +81,15 @@ public class Bridge : MonoBehaviour
         t = 0f;
         Vector3 bridgePartOneStartPos = bridgePartOne.localPosition;
         Vector3 bridgePartOneFinalPos = new Vector3(0f, bridgePartOneStartPos.y, 0f);
-        Vector3 bridgePartOneStartRot = bridgePartOne.localRotation.eulerAngles;
+        Quaternion bridgePartOneStartRot = bridgePartOne.localRotation;
         do
         {
             t += Time.deltaTime;
             bridgePartOne.localPosition =
                 Vector3.Lerp(bridgePartOneStartPos, bridgePartOneFinalPos, t / bridgePartOneTuneTimer);
+            // Blended as quaternions, so a small negative tilt (an angle near 360) turns the short way.
             bridgePartOne.localRotation =
-                Quaternion.Euler(Vector3.Lerp(bridgePartOneStartRot, Vector3.zero, t / bridgePartOneTuneTimer));
+                Quaternion.Lerp(bridgePartOneStartRot, Quaternion.identity, t / bridgePartOneTuneTimer);
             yield return 0;
         } while (t < bridgePartOneTuneTimer);
 
@@ -140,12 +141,13 @@ public class Bridge : MonoBehaviour
     private IEnumerator RemovingCoroutine()
     {
         float t = 0f;
-        // The end point is taken from the current position, but the lerp starts from startPos, so
-        // it assumes the bridge is resting at startPos.
-        Vector3 finalPos = _transform.position + removePosModifier;
+        // The bridge moves from where it stands to its removal spot beside its resting place, so a
+        // removal restarted midway goes on from there to the same end.
+        Vector3 fromPos = _transform.position;
+        Vector3 finalPos = startPos + removePosModifier;
         do
         {
-            _transform.position = Vector3.Lerp(startPos, finalPos, t / removingTimer);
+            _transform.position = Vector3.Lerp(fromPos, finalPos, t / removingTimer);
             yield return 0;
             t += Time.deltaTime;
         } while (t < removingTimer);

@@ -168,10 +168,12 @@ public class GameCamera : MonoBehaviour
 			// the character at that z offset instead of sitting on it.
 			var newZ = Mathf.Lerp(boyTranform.position.z, _transform.position.z - zModifier, 0.925f);
 			var newY = Mathf.Lerp(boyTranform.position.y, _transform.position.y - yModifier, 0.925f);
-			// The shake offset is added after the blend, so it is read back next frame as camera
-			// position and partly carried into the follow.
-			_transform.position = new Vector3(newX, newY + yModifier, newZ + zModifier) + playerHitVector;
+			// The shake offset is added after the blend and taken off again before the next one,
+			// so it never builds up in the follow.
+			var shake = playerHitVector;
+			_transform.position = new Vector3(newX, newY + yModifier, newZ + zModifier) + shake;
 			yield return 0;
+			_transform.position -= shake;
         }
     }
     #region Rotation

@@ -1386,9 +1386,8 @@ public class GameData : MonoBehaviour
     {
         get
         {
-            // Offline, the cached myCohort is returned and the check stays pending, so the cohort
-            // is fetched again once a connection appears. The value is written to PlayerPrefs, but
-            // only the serialized field is ever read back here.
+            // Offline, the cohort stored by an earlier online run is returned and the check stays
+            // pending, so the cohort is fetched again once a connection appears.
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
                 // А/В тест находится ниже в этом методе.
@@ -1406,7 +1405,7 @@ public class GameData : MonoBehaviour
                 }
             }
 
-            return myCohort;
+            return PlayerPrefs.GetString(myCohortKey, myCohort);
         }
     }
     public void UpdateCohort()                                                      // Перезаписывает когорту у игрока для обновления значения, если оно изменилось; также устанавливает новое значение в реалтайме.

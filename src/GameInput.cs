@@ -92,10 +92,10 @@ public class GameInput : MonoBehaviour
                     if (fingerCurrentPosition.x > fingerStartPosition.x)
                     {
                         gameData.Boy.MoveRight();
-                        // Moving the start point 1.5 thresholds behind the finger leaves half a
-                        // threshold to go before the next move. With a threshold of 0.1 and the
-                        // finger at 0.5, the start becomes 0.35, and the next right move fires at
-                        // 0.45 or 0.55.
+                        // Moving the start point 1.5 thresholds behind the finger keeps the boy
+                        // moving while the finger is held there. With a threshold of 0.1 and the
+                        // finger at 0.5, the start becomes 0.35: he stops once the finger is back
+                        // past 0.45, and turns left once it is back past 0.25.
                         fingerStartPosition = fingerCurrentPosition - Vector3.right * gameData.InpurMinFingerDistanceToMove * 1.5f;
                     }
                     else

@@ -1,8 +1,8 @@
 /*
  * Plays the character unlock reveal. ActivateTab shows the pre-unlock panel and sound, then after
  * pause seconds ShowUnlockedScreen swaps panels and spawns the character prefab under the spawn
- * point. It also writes the character's index and name into GameData. DeactivateTab hides both
- * panels and destroys the spawned model.
+ * point. It also writes the character's index and name into GameData. DeactivateTab stops a
+ * pending reveal, hides both panels and destroys the spawned model.
  */
 using System.Collections;
 using UnityEngine;
@@ -31,8 +31,9 @@ public class UnlockedCharacterScreenUI : MonoBehaviour
 
     public void ActivateTab()
     {
-        // Destroys any model left from an earlier reveal so a repeated activation does not stack
-        // copies.
+        // Stops a reveal still pending and destroys any model left from an earlier reveal, so a
+        // repeated activation does not stack copies.
+        StopAllCoroutines();
         if (currentCharacter != null)
         {
             Destroy(currentCharacter);
@@ -75,6 +76,7 @@ public class UnlockedCharacterScreenUI : MonoBehaviour
 
     public void DeactivateTab()
     {
+        StopAllCoroutines();
         preUnlockCharacterScreenUI.SetActive(false);
         unlockedCharacterScteenUI.SetActive(false);
 

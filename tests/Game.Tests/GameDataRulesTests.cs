@@ -1,5 +1,5 @@
 // Tests of GameData's level rules: lives, easy/normal level and environment choice, the ball rate and speed
-// ramps per cohort, the player skin and unlock-screen levels, and the debug console's index wrap-around.
+// ramps per cohort (the stored one when offline), the player skin and unlock-screen levels, and the debug console's index wrap-around.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -54,6 +54,13 @@ public class GameDataRulesTests : GameTest
         Host.Tap("SetBallMoveSpeed", "0.5");
         Assert.Equal(3f, gameData.RateModifierCalculated, 3);
         Assert.Equal(0.5f, gameData.SpeedModifierCalculated, 3);
+
+        // Launched offline, the game keeps the cohort the online run stored.
+        StandIn.InternetReachable = false;
+        Relaunch();
+        gameData = Object.FindObjectOfType<GameData>();
+        gameData.Level = 10;
+        Assert.Equal(1.2f, gameData.RateModifierCalculated, 3);
     }
 
     [Fact]
