@@ -87,7 +87,8 @@ public class Bridge : MonoBehaviour
             t += Time.deltaTime;
             bridgePartOne.localPosition =
                 Vector3.Lerp(bridgePartOneStartPos, bridgePartOneFinalPos, t / bridgePartOneTuneTimer);
-            // Blended as quaternions, so a small negative tilt (an angle near 360) turns the short way.
+            // Blended as quaternions, so a small negative tilt (an angle near 360) turns the short
+            // way.
             bridgePartOne.localRotation =
                 Quaternion.Lerp(bridgePartOneStartRot, Quaternion.identity, t / bridgePartOneTuneTimer);
             yield return 0;

@@ -1,5 +1,6 @@
 // Tests of GameData's level rules: lives, easy/normal level and environment choice, the ball rate and speed
-// ramps per cohort (the stored one when offline), the player skin and unlock-screen levels, and the debug console's index wrap-around.
+// ramps per cohort (the stored one when offline), the player skin and unlock-screen levels, and the debug
+// console's index wrap-around.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

@@ -1,7 +1,8 @@
 /*
  * Retries an action with a growing delay: each Start runs it once after the current delay, which
  * then doubles up to a cap. Only one run is pending at a time, Reset goes back to the first
- * delay (after a success), and Stop cancels the pending run and every later one (the owner is gone).
+ * delay (after a success), and Stop cancels the pending run and every later one (the owner is
+ * gone).
  */
 using System;
 
