@@ -33,7 +33,7 @@ public class AudioManager : MonoBehaviour
 
     GameData gameData;
     GameCore gameCore;
-    Transform audioListinerTransfrom;
+    Transform audioListenerTransform;
     Coroutine footstepCoroutine;
     Coroutine wooshCoroutine;
 
@@ -47,7 +47,7 @@ public class AudioManager : MonoBehaviour
         gameCore = FindObjectOfType<GameCore>();
         // Caches the listener transform once; its position is read again at each play, so listener
         // movement is followed.
-        audioListinerTransfrom = FindObjectOfType<AudioListener>().transform;
+        audioListenerTransform = FindObjectOfType<AudioListener>().transform;
     }
 
     public void PlayTap()
@@ -55,7 +55,7 @@ public class AudioManager : MonoBehaviour
         if (!gameData.Sound)
             return;
 
-        AudioSource.PlayClipAtPoint(tap, audioListinerTransfrom.position);
+        AudioSource.PlayClipAtPoint(tap, audioListenerTransform.position);
     }
     
     
@@ -66,8 +66,8 @@ public class AudioManager : MonoBehaviour
 
         // Both level-passed clips start together and layer; volume scales above 1 are passed
         // straight to PlayClipAtPoint.
-        AudioSource.PlayClipAtPoint(levelPassed2, audioListinerTransfrom.position, 1.3f);
-        AudioSource.PlayClipAtPoint(levelPassed1, audioListinerTransfrom.position, 1.2f);
+        AudioSource.PlayClipAtPoint(levelPassed2, audioListenerTransform.position, 1.3f);
+        AudioSource.PlayClipAtPoint(levelPassed1, audioListenerTransform.position, 1.2f);
         // Vibration sits behind the sound check, so with sound off there is no vibration either.
         gameData.VibrationManager.VibrateLevelPassed();
     }
@@ -83,8 +83,8 @@ public class AudioManager : MonoBehaviour
     IEnumerator PlayLevelPassedDelayedCoroutine()
     {
         yield return new WaitForSeconds(levelPassedDelay);
-        AudioSource.PlayClipAtPoint(levelPassed2, audioListinerTransfrom.position, 1.3f);
-        AudioSource.PlayClipAtPoint(levelPassed1, audioListinerTransfrom.position, 1.2f);
+        AudioSource.PlayClipAtPoint(levelPassed2, audioListenerTransform.position, 1.3f);
+        AudioSource.PlayClipAtPoint(levelPassed1, audioListenerTransform.position, 1.2f);
         gameData.VibrationManager.VibrateLevelPassed();
     }
 
@@ -94,7 +94,7 @@ public class AudioManager : MonoBehaviour
         if (!gameData.Sound)
             return;
 
-        AudioSource.PlayClipAtPoint(stageRaise, audioListinerTransfrom.position, 0.7f);
+        AudioSource.PlayClipAtPoint(stageRaise, audioListenerTransform.position, 0.7f);
     }
 
     public void PlayBitHit()
@@ -105,7 +105,7 @@ public class AudioManager : MonoBehaviour
         // Random.Range with int bounds excludes the upper bound, so every index is valid for a
         // non-empty array; an empty array throws here.
         AudioClip bitHit = bitHits[Random.Range(0, bitHits.Length)];
-        AudioSource.PlayClipAtPoint(bitHit, audioListinerTransfrom.position, 1.3f);
+        AudioSource.PlayClipAtPoint(bitHit, audioListenerTransform.position, 1.3f);
     }
 
     public void PlayMaleHurt()
@@ -114,7 +114,7 @@ public class AudioManager : MonoBehaviour
             return;
 
         AudioClip maleHurt = maleHurts[Random.Range(0, maleHurts.Length)];
-        AudioSource.PlayClipAtPoint(maleHurt, audioListinerTransfrom.position, 0.6f);
+        AudioSource.PlayClipAtPoint(maleHurt, audioListenerTransform.position, 0.6f);
     }
     public void PlayTargetAttack()
     {
@@ -122,7 +122,7 @@ public class AudioManager : MonoBehaviour
             return;
 
         AudioClip voice = targetAttack[Random.Range(0, targetAttack.Length)];
-        AudioSource.PlayClipAtPoint(voice, audioListinerTransfrom.position, 0.5f);
+        AudioSource.PlayClipAtPoint(voice, audioListenerTransform.position, 0.5f);
     }
     public void PlayTargetHit()
     {
@@ -130,7 +130,7 @@ public class AudioManager : MonoBehaviour
             return;
 
         AudioClip voice = targetHit[Random.Range(0, targetHit.Length)];
-        AudioSource.PlayClipAtPoint(voice, audioListinerTransfrom.position, 0.3f);
+        AudioSource.PlayClipAtPoint(voice, audioListenerTransform.position, 0.3f);
     }
 
     public void PlayBridgeFall()
@@ -138,7 +138,7 @@ public class AudioManager : MonoBehaviour
         if (!gameData.Sound)
             return;
 
-        AudioSource.PlayClipAtPoint(bridgeFall, audioListinerTransfrom.position, 0.8f);
+        AudioSource.PlayClipAtPoint(bridgeFall, audioListenerTransform.position, 0.8f);
     }
 
     public void PlayCoinCollect()
@@ -146,7 +146,7 @@ public class AudioManager : MonoBehaviour
         if (!gameData.Sound)
             return;
          
-        AudioSource.PlayClipAtPoint(coinCollect, audioListinerTransfrom.position, 0.85f);
+        AudioSource.PlayClipAtPoint(coinCollect, audioListenerTransform.position, 0.85f);
     }
 
     public void PlayPerfect()
@@ -154,7 +154,7 @@ public class AudioManager : MonoBehaviour
         if (!gameData.Sound)
             return;
          
-        AudioSource.PlayClipAtPoint(perfect, audioListinerTransfrom.position, 0.8f);
+        AudioSource.PlayClipAtPoint(perfect, audioListenerTransform.position, 0.8f);
     }
 
     public void PlayPowerUp()
@@ -162,14 +162,14 @@ public class AudioManager : MonoBehaviour
         if (!gameData.Sound)
             return;
 
-        AudioSource.PlayClipAtPoint(powerUp, audioListinerTransfrom.position, 1.3f);
+        AudioSource.PlayClipAtPoint(powerUp, audioListenerTransform.position, 1.3f);
     }
     public void PlayPowerUpOver()
     {
         if (!gameData.Sound)
             return;
 
-        AudioSource.PlayClipAtPoint(powerUpOver, audioListinerTransfrom.position, 1.3f);
+        AudioSource.PlayClipAtPoint(powerUpOver, audioListenerTransform.position, 1.3f);
     }
 
     public void PlayBackHit()
@@ -177,7 +177,7 @@ public class AudioManager : MonoBehaviour
         if (!gameData.Sound)
             return;
 
-        AudioSource.PlayClipAtPoint(backHit, audioListinerTransfrom.position, 0.5f);
+        AudioSource.PlayClipAtPoint(backHit, audioListenerTransform.position, 0.5f);
     }
 
     public void PlayBombExplosion()
@@ -185,7 +185,7 @@ public class AudioManager : MonoBehaviour
         if (!gameData.Sound)
             return;
 
-        AudioSource.PlayClipAtPoint(bombExplosion, audioListinerTransfrom.position, 0.5f);
+        AudioSource.PlayClipAtPoint(bombExplosion, audioListenerTransform.position, 0.5f);
     }
 
     public void PlayUnlockingCharacter()
@@ -193,7 +193,7 @@ public class AudioManager : MonoBehaviour
         if (!gameData.Sound)
             return;
 
-        AudioSource.PlayClipAtPoint(unlockingCharacter, audioListinerTransfrom.position, 2f);
+        AudioSource.PlayClipAtPoint(unlockingCharacter, audioListenerTransform.position, 2f);
     }
 
     public void PlaySkinUnlocked()
@@ -201,8 +201,8 @@ public class AudioManager : MonoBehaviour
         if (!gameData.Sound)
             return;
 
-        AudioSource.PlayClipAtPoint(skinUnlocked, audioListinerTransfrom.position, 1.3f);
-        AudioSource.PlayClipAtPoint(levelPassed1, audioListinerTransfrom.position, 0.9f);
+        AudioSource.PlayClipAtPoint(skinUnlocked, audioListenerTransform.position, 1.3f);
+        AudioSource.PlayClipAtPoint(levelPassed1, audioListenerTransform.position, 0.9f);
     }
 
     public void StartPlayFootstep()
@@ -223,9 +223,9 @@ public class AudioManager : MonoBehaviour
     {
         while (true)
         {
-            AudioSource.PlayClipAtPoint(footstep1, audioListinerTransfrom.position, 0.3f);
+            AudioSource.PlayClipAtPoint(footstep1, audioListenerTransform.position, 0.3f);
             yield return new WaitForSeconds(footstepPause);
-            AudioSource.PlayClipAtPoint(footstep2, audioListinerTransfrom.position, 0.3f);
+            AudioSource.PlayClipAtPoint(footstep2, audioListenerTransform.position, 0.3f);
             yield return new WaitForSeconds(footstepPause);
         }
     }
@@ -256,7 +256,7 @@ public class AudioManager : MonoBehaviour
             yield return new WaitForSeconds(wooshDelay);
             // A clip is drawn on each loop, so consecutive wooshes may differ or repeat.
             AudioClip woosh = wooshs[Random.Range(0, wooshs.Length)];
-            AudioSource.PlayClipAtPoint(woosh, audioListinerTransfrom.position, 0.3f);
+            AudioSource.PlayClipAtPoint(woosh, audioListenerTransform.position, 0.3f);
         }
     }
 

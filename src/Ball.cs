@@ -631,9 +631,9 @@ public class Ball : MonoBehaviour {
 		targetSpawnHeight = ballSpawnHeight;
 	}
 	
-	public void SequentialShot (Vector3 shootPos)
+	public void SequentialShot (Vector3 shootDirection)
 	{
-		pushVectorInSequence = shootPos;
+		pushVectorInSequence = shootDirection;
 		isInSequence = true;
 	}
 	
@@ -684,8 +684,8 @@ public class Ball : MonoBehaviour {
 			// both the launch direction and the steering coroutine.
 			offset = CheckForMissHit(sign);
 			
-			Vector3 spawnHeight = Vector3.forward * gameData.BallSpawnPushVerticalOffset;
-			vectorForward = (vectorToPlayer + offset + spawnHeight).normalized;
+			Vector3 verticalOffset = Vector3.forward * gameData.BallSpawnPushVerticalOffset;
+			vectorForward = (vectorToPlayer + offset + verticalOffset).normalized;
 		}
 		
 		// Vertical direction is removed here; height is handled only by CorrectVertical.

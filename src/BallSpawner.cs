@@ -147,7 +147,7 @@ public class BallSpawner : MonoBehaviour
         ball.StartPushFromTarget(ballSpawnHeight);
     }
 
-    private void SequentialBallSpawn(Transform canon, Vector3 shootPos)
+    private void SequentialBallSpawn(Transform canon, Vector3 shootDirection)
     {
         if (!gameData.isOnBoardingLevel && gameData.CurrentLevel.CurrentPlayZone.Targets.Count <= 0)
             return;
@@ -159,7 +159,7 @@ public class BallSpawner : MonoBehaviour
       
         balls.Add(ball);
 
-        ball.SequentialShot(shootPos);
+        ball.SequentialShot(shootDirection);
         ball.StartPushFromTarget(ballSpawnHeight);
     }
 
@@ -221,7 +221,7 @@ public class BallSpawner : MonoBehaviour
         Vector3 randomHorizontal = Vector3.right * (gameData.BallSpawnRandomWidth * sign);
         Vector3 verticalOffset = Vector3.forward * gameData.BallSpawnPushVerticalOffset;
 
-        Vector3 shootPos = (direction + randomHorizontal + verticalOffset).normalized;
+        Vector3 shootDirection = (direction + randomHorizontal + verticalOffset).normalized;
 
         float t = 0;
         int ballsCount = 0;
@@ -242,7 +242,7 @@ public class BallSpawner : MonoBehaviour
             if (t >= gameData.SequentialShotSpawnTimer)
             {
                 t = 0;
-                SequentialBallSpawn(spawnPos, shootPos);
+                SequentialBallSpawn(spawnPos, shootDirection);
               
                 ballsCount++;
             }

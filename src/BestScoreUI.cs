@@ -50,10 +50,7 @@ public class BestScoreUI : MonoBehaviour
         else
         {
             DeactivateTab();
-            return;
         }
-
-   
     }
 
     public void ShowNewRecord()

@@ -64,7 +64,7 @@ public class Bridge : MonoBehaviour
     private IEnumerator TuneBridgeCoroutine()
     {
         // A coin pattern is picked by coin flip for each bridge, before either part spawns coins.
-        gameData.CoinSpawnNewPattern = Random.value > 0.5f ? true : false;
+        gameData.CoinSpawnNewPattern = Random.value > 0.5f;
 
         float t = 0f;
         Vector3 farPos = _transform.position;

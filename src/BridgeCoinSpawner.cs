@@ -60,7 +60,7 @@ public class BridgeCoinSpawner : MonoBehaviour
     private void SpawnCoinsSinCos(Vector3 startSpawnPosition, Vector3 finishSpawnPosition)
     {
         var amount = gameData.RandomCoinSpawnAmountOnPartOfBridge;
-        var finalSpawnPosition = startSpawnPosition;
+        var coinPosition = startSpawnPosition;
 
         // Starts at 1, so no coin sits exactly at the start point and the last one lands at the
         // finish (t = amount/amount = 1).
@@ -73,8 +73,8 @@ public class BridgeCoinSpawner : MonoBehaviour
 
             // The float cast is needed; integer division would put every coin but the last at the
             // start.
-            finalSpawnPosition = Vector3.Lerp(startSpawnPosition, finishSpawnPosition, (float) i / amount);
-            Instantiate(gameData.CoinPrefab, finalSpawnPosition + xSpawnPos,
+            coinPosition = Vector3.Lerp(startSpawnPosition, finishSpawnPosition, (float) i / amount);
+            Instantiate(gameData.CoinPrefab, coinPosition + xSpawnPos,
                 Quaternion.Euler(0, Random.value * 360f, 0), coinsParent);
         }
     }
@@ -82,19 +82,19 @@ public class BridgeCoinSpawner : MonoBehaviour
     private void SpawnCoinsStraight(Vector3 startSpawnPosition, Vector3 finishSpawnPosition)
     {
         var amount = gameData.RandomCoinSpawnAmountOnPartOfBridge;
-        var finalSpawnPosition = startSpawnPosition;
+        var coinPosition = startSpawnPosition;
         for (var i = 1; i <= amount; i++)
         {
             xSpawnPos = new Vector3(0f, 0f, 0f);
-            finalSpawnPosition = Vector3.Lerp(startSpawnPosition, finishSpawnPosition, (float) i / amount);
-            Instantiate(gameData.CoinPrefab, finalSpawnPosition + xSpawnPos,
+            coinPosition = Vector3.Lerp(startSpawnPosition, finishSpawnPosition, (float) i / amount);
+            Instantiate(gameData.CoinPrefab, coinPosition + xSpawnPos,
                 Quaternion.Euler(0, Random.value * 360f, 0), coinsParent);
         }
     }
 
     private void SpawnCoinsSubwaySurfer(Vector3 startSpawnPosition, Vector3 finishSpawnPosition)
     {
-        var finalSpawnPosition = startSpawnPosition;
+        var coinPosition = startSpawnPosition;
 
         // Lane walk starts in a random direction and lane, then steps one lane per section.
         var currentDirection = gameData.RandomSignInt;
@@ -126,8 +126,8 @@ public class BridgeCoinSpawner : MonoBehaviour
             {
                 // Z spacing uses the overall coin count, not this section's count, so sections
                 // follow one another along the bridge.
-                finalSpawnPosition = Vector3.Lerp(startSpawnPosition, finishSpawnPosition, (float) currentCoin / gameData.CoinSpawnNewPatternSectionCoinsAmountOverall);
-                Instantiate(gameData.CoinPrefab, finalSpawnPosition + xSpawnPos,
+                coinPosition = Vector3.Lerp(startSpawnPosition, finishSpawnPosition, (float) currentCoin / gameData.CoinSpawnNewPatternSectionCoinsAmountOverall);
+                Instantiate(gameData.CoinPrefab, coinPosition + xSpawnPos,
                     Quaternion.Euler(0, Random.value * 360f, 0), coinsParent);
                 currentCoin++;
             }

@@ -47,15 +47,15 @@ public class DebugCharacterTracker : MonoBehaviour
     /// Viewport coordinates (0..1) are scaled to the canvas size, then shifted by the pivot; on a
     /// 1080-wide canvas with pivot 0.5, viewport x 0.75 gives 270.
     /// </summary>
-    private Vector3 WorldToCanvasPosition(Vector3 spawnPositionWorld)
+    private Vector3 WorldToCanvasPosition(Vector3 worldPosition)
     {
-        var viewportPoint = _camera.WorldToViewportPoint(spawnPositionWorld);
-        Vector2 tempOffsetValue = viewportPoint;
-        tempOffsetValue.x *= _rectTransform.sizeDelta.x;
-        tempOffsetValue.y *= _rectTransform.sizeDelta.y;
-        tempOffsetValue.x -= _rectTransform.sizeDelta.x * _rectTransform.pivot.x;
-        tempOffsetValue.y -= _rectTransform.sizeDelta.y * _rectTransform.pivot.y;
+        var viewportPoint = _camera.WorldToViewportPoint(worldPosition);
+        Vector2 canvasPosition = viewportPoint;
+        canvasPosition.x *= _rectTransform.sizeDelta.x;
+        canvasPosition.y *= _rectTransform.sizeDelta.y;
+        canvasPosition.x -= _rectTransform.sizeDelta.x * _rectTransform.pivot.x;
+        canvasPosition.y -= _rectTransform.sizeDelta.y * _rectTransform.pivot.y;
 
-        return tempOffsetValue;
+        return canvasPosition;
     }
 }

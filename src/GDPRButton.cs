@@ -9,9 +9,9 @@ public class GDPRButton : MonoBehaviour {
 
     void OnEnable()
     {
-        CyveBex.RequestGdprApplicability(delegate (bool is_applicable)
+        CyveBex.RequestGdprApplicability(delegate (bool isApplicable)
         {
-            if (is_applicable == false)
+            if (!isApplicable)
             {
                 gameObject.SetActive(false);
             }

@@ -112,8 +112,7 @@ public class GameCamera : MonoBehaviour
 		Vector3 startPos = _transform.position;
 		Quaternion startRot = _transform.rotation;
 		Vector3 killcamPos = startPos;
-		Quaternion killCamRotation = _transform.rotation;
-		Quaternion lookAtRotation = killCamRotation;
+		Quaternion lookAtRotation = _transform.rotation;
 		Vector3 lastShipPos = ball.position;
 		do
 		{
@@ -140,11 +139,10 @@ public class GameCamera : MonoBehaviour
 		// do the step back
 		t = 0f;
 		startPos = _transform.position;
-		var sourcePos = _transform.position;
 		// The step back runs along the line from the last target to the camera, scaled by
 		// levelPassedStepBackDistance; at a distance of 5 and a factor of 20 the camera moves 100
 		// units farther out.
-		Vector3 nextPos = (sourcePos - lastShipPos) * levelPassedStepBackDistance + _transform.position;
+		Vector3 nextPos = (_transform.position - lastShipPos) * levelPassedStepBackDistance + _transform.position;
 		do
         {
 			t += Time.deltaTime;
@@ -155,19 +153,19 @@ public class GameCamera : MonoBehaviour
 	}
 	IEnumerator MoveAfterBoyCoroutine()
     {
-		var boyTranform = gameData.Boy.transform;
-		boyStartPos = boyTranform.position;
+		var boyTransform = gameData.Boy.transform;
+		boyStartPos = boyTransform.position;
 		zModifier = startPosition.z;
 		yModifier = startPosition.y;
 		while (true)
         {
 			// Each frame keeps 92.5% of the camera's own offset and moves 7.5% toward the
 			// character, so a 10-unit gap on x shrinks to 9.25 after one frame.
-			var newX = Mathf.Lerp(boyTranform.position.x, _transform.position.x, 0.925f);
+			var newX = Mathf.Lerp(boyTransform.position.x, _transform.position.x, 0.925f);
 			// zModifier is taken off before the blend and added back below, so the camera trails
 			// the character at that z offset instead of sitting on it.
-			var newZ = Mathf.Lerp(boyTranform.position.z, _transform.position.z - zModifier, 0.925f);
-			var newY = Mathf.Lerp(boyTranform.position.y, _transform.position.y - yModifier, 0.925f);
+			var newZ = Mathf.Lerp(boyTransform.position.z, _transform.position.z - zModifier, 0.925f);
+			var newY = Mathf.Lerp(boyTransform.position.y, _transform.position.y - yModifier, 0.925f);
 			// The shake offset is added after the blend and taken off again before the next one,
 			// so it never builds up in the follow.
 			var shake = playerHitVector;
@@ -206,7 +204,6 @@ public class GameCamera : MonoBehaviour
     {
 		yield return new WaitForSeconds(1.5f);
 		StopMoveAfterBoy();
-		yield break;
 	}
 	/// <summary>
 	/// The Euler angles are blended per component, not as quaternions, so an angle that crosses

@@ -117,7 +117,7 @@ public class GameCore : MonoBehaviour
         gameData.PowerUpPicked = 0;
         // "null" strings act as the empty value sent in analytics events.
         gameData.ReasonPlayerDied = "null";
-        gameData.PowerUpName = "null";
+        gameData.PowerUpName = gameData.PowerUpNameNull;
         gameData.UnlockedCharacterName = "null";
         gameData.UnlockedCharacterID = 0;
     }
@@ -185,7 +185,7 @@ public class GameCore : MonoBehaviour
             gameData.HitCount++;
             gameData.HittedBallsInOnboarding++;
             if (gameData.DEBUG_showLevelBar && !gameData.DEBUG_noUI)
-                gameUI.OnBoardingBar.UpdateProgress((float)gameData.HittedBallsInOnboarding / (float)gameData.NeedBallsToPassOnBoarding);
+                gameUI.OnBoardingBar.UpdateProgress(gameData.HittedBallsInOnboarding / gameData.NeedBallsToPassOnBoarding);
 
             // Onboarding ignores the level, so a hit adds only the streak value.
             int score = gameData.Perfect;
@@ -632,11 +632,11 @@ public class GameCore : MonoBehaviour
 
     void CheckCharacterUnlocked()
     {
-        int uCC = gameData.CurrentUnlockedCharacterIndex;
+        int unlockedCharacterIndex = gameData.CurrentUnlockedCharacterIndex;
         // An index of 0 means no character was unlocked, and no event is sent.
-        if (uCC != 0)
+        if (unlockedCharacterIndex != 0)
         {
-            gameData._Talritix.FireSingleEvent("character_unlocked",uCC);
+            gameData._Talritix.FireSingleEvent("character_unlocked",unlockedCharacterIndex);
         }
     }
 

@@ -116,12 +116,12 @@ public class PerfectScoringUI : MonoBehaviour
     /// </summary>
     private Vector3 WorldToCanvasPosition(Vector3 spawnPositionWorld)
     {
-        Vector2 vec2 = _camera.WorldToViewportPoint(spawnPositionWorld);
-        vec2.x *= _rectTransform.sizeDelta.x;
-        vec2.y *= _rectTransform.sizeDelta.y;
-        vec2.x -= _rectTransform.sizeDelta.x * _rectTransform.pivot.x;
-        vec2.y -= _rectTransform.sizeDelta.y * _rectTransform.pivot.y;
+        Vector2 canvasPosition = _camera.WorldToViewportPoint(spawnPositionWorld);
+        canvasPosition.x *= _rectTransform.sizeDelta.x;
+        canvasPosition.y *= _rectTransform.sizeDelta.y;
+        canvasPosition.x -= _rectTransform.sizeDelta.x * _rectTransform.pivot.x;
+        canvasPosition.y -= _rectTransform.sizeDelta.y * _rectTransform.pivot.y;
 
-        return vec2;
+        return canvasPosition;
     }
 }

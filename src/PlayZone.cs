@@ -135,8 +135,7 @@ public class PlayZone : MonoBehaviour
     {
         for (int i = 0; i < aliveTargets.Count; i++)
         {
-            Target target = aliveTargets[i];
-            target.KillTarget();
+            aliveTargets[i].KillTarget();
             yield return new WaitForSeconds(0.2f);
         }
     }
@@ -164,11 +163,11 @@ public class PlayZone : MonoBehaviour
     public void CalculateAmountOfHitsForTargetsToDie()
     {
         int totalAmountOfHitsToDie = gameData.CurrentLevel.CurrentZoneNeedBalls;
-        int temp = totalAmountOfHitsToDie / targets.Count;
+        int hitsPerTarget = totalAmountOfHitsToDie / targets.Count;
         for (int i = 0; i < targets.Count - 1; i++)
         {
-            targets[i].NeedHitsToDie = temp;
-            totalAmountOfHitsToDie -= temp;
+            targets[i].NeedHitsToDie = hitsPerTarget;
+            totalAmountOfHitsToDie -= hitsPerTarget;
         }
         targets[targets.Count - 1].NeedHitsToDie = totalAmountOfHitsToDie;
     }

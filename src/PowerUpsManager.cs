@@ -84,7 +84,7 @@ public class PowerUpsManager : MonoBehaviour
     {
         get
         {
-            bool isSpawnd = false;
+            bool isSpawned = false;
             if (gameData.Level >= superBitPowerUpStartSpawnLevel)
             {
                 if (gameData.Level == superBitPowerUpStartSpawnLevel)
@@ -92,13 +92,13 @@ public class PowerUpsManager : MonoBehaviour
                     if (superBitPowerUpFirstSpawn)
                     {
                         superBitPowerUpFirstSpawn = false;
-                        isSpawnd = true;
+                        isSpawned = true;
                     }
                     else
                     {
                         if (Random.value <= spawnChance)
                         {
-                            isSpawnd = true;
+                            isSpawned = true;
                         }
                     }
                 }
@@ -106,11 +106,11 @@ public class PowerUpsManager : MonoBehaviour
                 {
                     if (Random.value <= spawnChance)
                     {
-                        isSpawnd = true;
+                        isSpawned = true;
                     }
                 }
             }
-            return isSpawnd;
+            return isSpawned;
         }
     }
 
@@ -121,7 +121,7 @@ public class PowerUpsManager : MonoBehaviour
     {
         get
         {
-            bool isSpawnd = false;
+            bool isSpawned = false;
             if (gameData.Level >= superSpinPowerUpStartSpawnLevel)
             {
                 if (gameData.Level == superSpinPowerUpStartSpawnLevel)
@@ -129,13 +129,13 @@ public class PowerUpsManager : MonoBehaviour
                     if (superSpinPowerUpFirstSpawn)
                     {
                         superSpinPowerUpFirstSpawn = false;
-                        isSpawnd = true;
+                        isSpawned = true;
                     }
                     else
                     {
                         if (Random.value <= spawnChance)
                         {
-                            isSpawnd = true;
+                            isSpawned = true;
                         }
                     }
                 }
@@ -143,11 +143,11 @@ public class PowerUpsManager : MonoBehaviour
                 {
                     if (Random.value <= spawnChance)
                     {
-                        isSpawnd = true;
+                        isSpawned = true;
                     }
                 }
             }
-            return isSpawnd;
+            return isSpawned;
         }
     }
 
@@ -158,7 +158,7 @@ public class PowerUpsManager : MonoBehaviour
     {
         get
         {
-            bool isSpawnd = false;
+            bool isSpawned = false;
             if (gameData.Level >= clonesPowerUpStartSpawnLevel)
             {
                 if (gameData.Level == clonesPowerUpStartSpawnLevel)
@@ -166,13 +166,13 @@ public class PowerUpsManager : MonoBehaviour
                     if (clonesPowerUpFirstSpawn)
                     {
                         clonesPowerUpFirstSpawn = false;
-                        isSpawnd = true;
+                        isSpawned = true;
                     }
                     else
                     {
                         if (Random.value <= spawnChance)
                         {
-                            isSpawnd = true;
+                            isSpawned = true;
                         }
                     }
                 }
@@ -180,11 +180,11 @@ public class PowerUpsManager : MonoBehaviour
                 {
                     if (Random.value <= spawnChance)
                     {
-                        isSpawnd = true;
+                        isSpawned = true;
                     }
                 }
             }
-            return isSpawnd;
+            return isSpawned;
         }
     }
 

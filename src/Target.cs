@@ -326,13 +326,13 @@ public class Target : MonoBehaviour
 
         // Example: pushVector (1,0,0), ship at the origin and Boy at x 2: the ship slides from
         // (-100,0,0) to (2,0,0) and is then pushed.
-        Vector3 startPos = _transform.position + gameData.Boy.transform.position.x * Vector3.right;
-        Vector3 newPos = _transform.position - (pushVector * 100f);
+        Vector3 arrivalPos = _transform.position + gameData.Boy.transform.position.x * Vector3.right;
+        Vector3 startPos = _transform.position - (pushVector * 100f);
 
         do
         {
             t += Time.deltaTime;
-            _transform.position = Vector3.Lerp(newPos, startPos, t / gameData.ArrivalTimer);
+            _transform.position = Vector3.Lerp(startPos, arrivalPos, t / gameData.ArrivalTimer);
             yield return 0;
         } while (t < gameData.ArrivalTimer);
 
