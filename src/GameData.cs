@@ -1439,32 +1439,32 @@ public class GameData : MonoBehaviour
 
     private void LoadUserData()
     {
-        // This local shadows the field. Assigning through the properties below copies the values
-        // into the field and saves each one.
-        UserData userData = talritix.GetUserData<UserData>(UserData.USER_DATA_KEY);
+        // Assigning through the properties below copies the values into the field and saves each
+        // one.
+        UserData savedData = talritix.GetUserData<UserData>(UserData.USER_DATA_KEY);
 
-        if (userData != null)
+        if (savedData != null)
         {
-            this.Level = userData.level;
-            this.Session = userData.session;
-            this.BestScore = userData.bestScore;
+            this.Level = savedData.level;
+            this.Session = savedData.session;
+            this.BestScore = savedData.bestScore;
 
             // Удлиннили проверку, чтобы уровень версии данных мог подниматься без перезаписи всего.
-            int dataVersion = userData.dataVersion;
+            int dataVersion = savedData.dataVersion;
             // Each version adds one field: version 1 adds sound, version 2 adds vibration, version
             // 3 adds onboarding. Older saves keep the default values for the fields they lack. A
             // bump needs a new nested check and a matching USER_DATA_VERSION.
-            if (dataVersion != 0 && dataVersion >= 1)
+            if (dataVersion >= 1)
             {
-                this.Sound = userData.sound;
+                this.Sound = savedData.sound;
 
                 if (dataVersion >= 2)
                 {
-                    this.Vibration = userData.vibration;
+                    this.Vibration = savedData.vibration;
 
                     if (dataVersion >= 3)
                     {
-                        this.OnBoardingPassed = userData.onBoardingPassed;
+                        this.OnBoardingPassed = savedData.onBoardingPassed;
                     }
                 }
             }

@@ -15,7 +15,7 @@ public static class RoutingUtils
 
     public static void RequestFacebook()
     {
-        Application.OpenURL("https://fb.me/malvogames");
+        Application.OpenURL(TalritixAppConfig.FB_URL);
     }
     #endregion
 }

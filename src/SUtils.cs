@@ -12,8 +12,7 @@ public static class SUtils
 
     public static double GetSeconds(DateTime date)
     {
-        TimeSpan difference = TimeSpan.FromTicks(date.Ticks);
-        return difference.TotalSeconds;
+        return TimeSpan.FromTicks(date.Ticks).TotalSeconds;
     }
 }
 #endregion

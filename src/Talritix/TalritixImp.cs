@@ -24,8 +24,8 @@ namespace Talritix
         /// concatenating a double with an empty string.
         /// </summary>
         private const string lastRewardTimeKey = "time_last_reward";
-        private const string roundTimer = "round_time";
-        private const string gameTimer = "game_timer";
+        private const string roundTimeKey = "round_time";
+        private const string gameTimerKey = "game_timer";
 
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Talritix
 
             try
             {
-                result = ((int)(7200d - (SUtils.GetSeconds(DateTime.Now) - double.Parse(GetPrefStringData(lastRewardTimeKey)))));
+                result = (int)(TalritixAppConfig.REWARD_DELAY_IN_SECONDS - (SUtils.GetSeconds(DateTime.Now) - double.Parse(GetPrefStringData(lastRewardTimeKey))));
             }
             catch (FormatException)
             {
@@ -145,7 +145,7 @@ namespace Talritix
         /// </summary>
         public void StartRoundTimeStamp()
         {
-            SavePrefData(roundTimer, SUtils.GetSeconds(DateTime.Now) + "");
+            SavePrefData(roundTimeKey, SUtils.GetSeconds(DateTime.Now) + "");
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace Talritix
 
             try
             {
-                result = (float)(SUtils.GetSeconds(DateTime.Now) - double.Parse(GetPrefStringData(roundTimer)));
+                result = (float)(SUtils.GetSeconds(DateTime.Now) - double.Parse(GetPrefStringData(roundTimeKey)));
             }
             catch (FormatException)
             {
@@ -174,7 +174,7 @@ namespace Talritix
         /// </summary>
         public void StartGameTimer()
         {
-            SavePrefData(gameTimer, SUtils.GetSeconds(DateTime.Now) + "");
+            SavePrefData(gameTimerKey, SUtils.GetSeconds(DateTime.Now) + "");
         }
 
         public float GetGamePlayInSeconds()
@@ -183,7 +183,7 @@ namespace Talritix
 
             try
             {
-                result = (float) (SUtils.GetSeconds(DateTime.Now) - double.Parse(GetPrefStringData(gameTimer)));
+                result = (float) (SUtils.GetSeconds(DateTime.Now) - double.Parse(GetPrefStringData(gameTimerKey)));
             }
             catch (FormatException)
             {
