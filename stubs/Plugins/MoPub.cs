@@ -212,7 +212,7 @@ public static class MoPubAndroid
 
     public static bool HasRewardedVideo(string adUnit)
     {
-        return (UnityEngine.Object)_network != null && _network.LoadedRewardedVideos.Contains(adUnit);
+        return _network != null && _network.LoadedRewardedVideos.Contains(adUnit);
     }
 
     public static void ShowRewardedVideo(string adUnit, string customData)

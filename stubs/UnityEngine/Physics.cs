@@ -149,9 +149,9 @@ namespace UnityEngine
             for (int i = 0; i < active.Length; i++)
                 for (int j = i + 1; j < active.Length; j++)
                 {
-                    var (a, ba, ra) = active[i]; var (b, bb, rbB) = active[j];
-                    if (ra == null && rbB == null) continue;
-                    if (ra != null && ReferenceEquals(ra, rbB)) continue;
+                    var (a, ba, ra) = active[i]; var (b, bb, rb) = active[j];
+                    if (ra == null && rb == null) continue;
+                    if (ra != null && ReferenceEquals(ra, rb)) continue;
                     if (Ignored[a.gameObject.layer & 31, b.gameObject.layer & 31]) continue;
                     if (ba.max.x < bb.min.x || bb.max.x < ba.min.x || ba.max.y < bb.min.y || bb.max.y < ba.min.y || ba.max.z < bb.min.z || bb.max.z < ba.min.z) continue;
                     var key = a.id < b.id ? (a.id, b.id) : (b.id, a.id);

@@ -1,4 +1,4 @@
-// Tests for the faults mended in project issues 6 and 20; each fails on the old lines. The fault in
+// Tests for faults the game had; each fails on the faulty lines it guards against. The fault in
 // GameCore.BoyHit (a hit added a life) is caught by JobsPlayTests.EachHitTakesOneLife_GameOverAtNone.
 using System;
 using System.Linq;
