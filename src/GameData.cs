@@ -424,7 +424,7 @@ public class GameData : MonoBehaviour
     {
         get
         {
-            Boolean seqSHotOccur = false;
+            Boolean seqShotOccurs = false;
 
             // Обрабатывает событие.
             if (this.Level >= sequentialShotsStartLevel)
@@ -439,21 +439,21 @@ public class GameData : MonoBehaviour
                         // shot, including ones on that same level, falls back to the random roll.
                         // The flag is not saved, so it resets on every launch.
                         firstSeqeantialShot = false;
-                        seqSHotOccur = true;
+                        seqShotOccurs = true;
                     }
                     // Если шанс выпал (aka выпадает всегда на первом уровне, то выстрелит тройка шариков.
                     else if (UnityEngine.Random.value <= sequentialShotChance)
                     {
-                        seqSHotOccur = true;
+                        seqShotOccurs = true;
                     }
                 }
                 else if (UnityEngine.Random.value <= sequentialShotChance)
                 {
-                    seqSHotOccur = true;
+                    seqShotOccurs = true;
                 }
             }
 
-            return seqSHotOccur;
+            return seqShotOccurs;
         }
     }
     public int SequentialShotRandomAmount                                       // Возвращает случайное кол-во пульнутых шаров.

@@ -21,11 +21,7 @@ namespace CyveBexSdk.Internal.CrossPromo
     public event EventHandler  click;
     public event EventHandler  shown;
 
-    /// <summary>
-    /// Despite the parameter name, handlers receive the whole Exception object, not just its
-    /// message text.
-    /// </summary>
-    public delegate void        ErrorHandler(Exception message);
+    public delegate void        ErrorHandler(Exception exception);
     public event ErrorHandler   error;
 
     // Events
@@ -47,10 +43,10 @@ namespace CyveBexSdk.Internal.CrossPromo
         shown(asset);
     }
 
-    public void ErrorEvent(Exception message)
+    public void ErrorEvent(Exception exception)
     {
       if (error != null)
-        error(message);
+        error(exception);
     }
   }
 }

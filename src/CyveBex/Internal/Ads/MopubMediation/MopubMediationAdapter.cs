@@ -719,8 +719,8 @@ namespace CyveBexSdk.Internal.Ads.MopubMediation {
         /// The reward name and amount are not forwarded; only the fact that a reward was received
         /// is.
         /// </summary>
-        private void OnMoPubReceivedRewardEvent(string adunit, string reward, float amount) {
-            if (adunit != _adUnit) {
+        private void OnMoPubReceivedRewardEvent(string adUnit, string reward, float amount) {
+            if (adUnit != _adUnit) {
                 return;
             }
 

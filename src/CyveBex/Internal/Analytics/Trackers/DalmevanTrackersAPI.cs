@@ -43,7 +43,7 @@ namespace CyveBexSdk.Internal.Analytics.Trackers
     public class TrackersParams
     {
         public string event_name;
-        public System.Collections.Generic.Dictionary<string, string> parameters;
+        public Dictionary<string, string> parameters;
 
         /// <summary>
         /// An empty or null event_name throws. Entries with an empty key are skipped, and values

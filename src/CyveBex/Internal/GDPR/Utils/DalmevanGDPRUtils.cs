@@ -45,9 +45,9 @@ namespace CyveBexSdk.Internal.GDPR.Utils {
 			return DalmevanAnalytics.IsFirstTimeAppLaunched() ? "new" : "old";
 		}
 
-		const string CurrentVersion = "2.0";
+		const string PopupVersion = "2.0";
 
-		public static string GetVSVersion() {
+		public static string GetCyveBexVersion() {
 			return "3.6.0";
 		}
 
@@ -56,7 +56,7 @@ namespace CyveBexSdk.Internal.GDPR.Utils {
 		}
 
 		public static string GetPopupVersion() {
-			return CurrentVersion;
+			return PopupVersion;
 		}
 
 		static Info[] _sdks = new[] { 
