@@ -1,7 +1,7 @@
 /*
  * The SDK's MonoBehaviour, placed in the first scene as the SDK's prefab. The first Awake starts
- * the SDK: settings, the analytics launch with the stored consent, the store and the ads. The SDK runs
- * its delayed calls and coroutines on it.
+ * the SDK: settings, the analytics launch with the stored consent, the store and the ads. The SDK
+ * runs its delayed calls and coroutines on it.
  */
 using System;
 using System.Collections;

@@ -1,7 +1,7 @@
 /*
- * Premium (no ads) status: true once the store reports, in this run, a no-ads product owned; nothing
- * is stored, so each launch goes by what the store reports. Becoming premium removes the banner and
- * the interstitials.
+ * Premium (no ads) status: true once the store reports, in this run, a no-ads product owned;
+ * nothing is stored, so each launch goes by what the store reports. Becoming premium removes the
+ * banner and the interstitials.
  */
 using CyveBexSdk.Internal.Ads;
 
